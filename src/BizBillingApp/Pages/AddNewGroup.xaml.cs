@@ -1,0 +1,79 @@
+using BizBilling.Web.Models;
+using BizBillingApp.Utils;
+using Newtonsoft.Json;
+using Plugin.FilePicker;
+using System;
+using System.Net.Http;
+using System.Text;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BizBillingApp.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AddNewGroup : ContentPage
+    {
+        DateTime creatdate = DateTime.Now;
+        long groupId;
+        public AddNewGroup()
+        {
+            InitializeComponent();
+            this.Title = "Add New Group";
+        }
+        public AddNewGroup(GroupTbl data)
+        {
+            InitializeComponent();
+            btn_save.Text = "UPDATE";
+            this.Title = "Update Group Name";
+            CategoryName.Text = data.GroupName;
+            creatdate = data.Createdt;
+            groupId = data.GroupId;
+        }
+        private void ExitBtn(object sender, EventArgs e)
+        {
+            Navigation.PopAsync();
+        }
+
+        private async void Button_Clicked(object sender, EventArgs e)
+        {
+            Resultvalidation result1 = Utils.Validation.UserNamevalidation(CategoryName.Text, true);
+            if (!result1.flag)
+            {
+                await DisplayAlert("Alert", result1.message, "OK");
+                CategoryName.Focus();
+                return;
+            }
+            var details = JsonConvert.SerializeObject(new GroupTbl
+            {
+                Uid = Convert.ToInt16(Application.Current.Properties["Userid"]),
+                Companyid = Convert.ToInt16(Application.Current.Properties["CompId"]),
+                GroupName = CategoryName.Text,
+                GroupId = groupId,
+                Createdt = creatdate
+            });
+
+            HttpClient client = new HttpClient();
+
+            var response = "";
+            if (groupId == 0)
+            {
+                response = await (await client.PostAsync(@"http://api.billing.example/api/GroupMaster_API_Create", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+            }
+            else
+            {
+                response = await (await client.PostAsync(@"http://api.billing.example/api/GroupMaster_API_Update", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+            }
+            getGroupTbl getCatg_Obj1 = new getGroupTbl();
+            getCatg_Obj1 = JsonConvert.DeserializeObject<getGroupTbl>(response);
+            var msg = getCatg_Obj1.response;
+            if (msg == "success")
+            {
+                Utils.Variable.groupListView.ItemsSource = getCatg_Obj1.GroupTbl;
+                await Navigation.PopAsync();
+            }
+            else
+                await DisplayAlert("Alert", msg, "Ok");
+        }
+    }
+}

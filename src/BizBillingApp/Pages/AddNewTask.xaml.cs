@@ -1,0 +1,166 @@
+using System;
+using System.Text;
+using System.Net.Http;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using BizBillingApp.Utils;
+using Syncfusion.SfImageEditor.XForms;
+
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+
+namespace BizBillingApp.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AddNewTask : ContentPage
+    {
+        bool isupdate;
+        int[] statusId = new int[] { 1, 0, 2 };
+        int[] days = new int[] { 1, 3, 5, 7, 10, 15 };
+        int TID;
+
+        public AddNewTask()
+        {
+            InitializeComponent();
+            subjectpickeractivevalue.ItemsSource = Variable.tsNameList;
+            prioritypickeractivevalue.ItemsSource = Variable.priorityNameList;
+            prioritypickeractivevalue.SelectedIndex = 2;
+            daypickeractivevalue.ItemsSource = days;
+            daypickeractivevalue.SelectedIndex = 0;
+            Title = "Add New Task";
+        }
+
+        
+        public AddNewTask(Model.getTaskSinglefull ObjItemList)
+        {
+            InitializeComponent();
+            isupdate = true;
+            statusLayout.IsVisible = true;
+            subjectpickeractivevalue.ItemsSource = Variable.tsNameList;
+            prioritypickeractivevalue.ItemsSource = Variable.priorityNameList;
+            daypickeractivevalue.ItemsSource = days;
+            statuspickeractivevalue.SelectedItem = ObjItemList.TaskSinglefull[0].TStatus;
+            Title = "Update Task";
+            btn_save.Text = "UPDATE";
+            TID = ObjItemList.TaskSinglefull[0].Tid;
+            
+            entertasktitle.Text = ObjItemList.TaskSinglefull[0].Title;
+            subjectpickeractivevalue.SelectedItem = ObjItemList.TaskSinglefull[0].Tasksubjectname;
+            daypickeractivevalue.SelectedItem = ObjItemList.TaskSinglefull[0].Durationindays;
+            description.Text = ObjItemList.TaskSinglefull[0].Description;
+            prioritypickeractivevalue.SelectedItem = ObjItemList.TaskSinglefull[0].Priorityname;
+        }
+
+        private void ExitBtn(object sender, EventArgs e)
+        {
+            if (isupdate == true)
+            {
+                Navigation.PopAsync();
+            }
+            else
+            {
+                Navigation.PopAsync();
+            }
+        }
+
+        
+
+        private async void Button_Clicked(object sender, EventArgs e)
+        {
+           
+            //validation
+            Resultvalidation result = BizBillingApp.Utils.Validation.NotEnptyvalidation(entertasktitle.Text, true);
+
+            if (result.flag == false)
+            {
+                await DisplayAlert("Alert", result.message, "OK");
+                entertasktitle.Focus();
+                return;
+            }
+            result = BizBillingApp.Utils.Validation.NotEnptyvalidation(description.Text, true);
+            if (result.flag == false)
+            {
+                await DisplayAlert("Alert", result.message, "OK");
+                description.Focus();
+                return;
+            }
+            if (subjectpickeractivevalue.SelectedItem == null)
+            {
+                await DisplayAlert("Alert", "Please Select Subject", "OK");
+                return;
+            }
+            if (prioritypickeractivevalue.SelectedItem == null)
+            {
+                await DisplayAlert("Alert", "Please Select Priority", "OK");
+                return;
+            }
+            
+            BizBilling.Web.Models.Taskmaster objTaskmaster = new BizBilling.Web.Models.Taskmaster();
+            objTaskmaster.Title = Convert.ToString(entertasktitle.Text);
+            if (isupdate == true)
+            {
+                objTaskmaster.Tid = TID;
+                int status = statuspickeractivevalue.SelectedIndex;
+                objTaskmaster.Iscompleted = statusId[status];
+            }
+            else
+            {
+                objTaskmaster.Tid = 0;
+                objTaskmaster.Iscompleted = 0;
+            }
+            objTaskmaster.Createdate = DateTime.Now;
+            int index = subjectpickeractivevalue.SelectedIndex;
+            objTaskmaster.Tsid = Variable.tsIDList[index];
+            objTaskmaster.Uid = Convert.ToInt16(Variable.Userid);
+            objTaskmaster.Durationindays = Convert.ToInt16(daypickeractivevalue.SelectedItem);
+            int index1 = prioritypickeractivevalue.SelectedIndex;
+            objTaskmaster.Priorityid = Variable.priorityIDList[index1];
+            objTaskmaster.Description = description.Text;
+            objTaskmaster.Companyid = Variable.CompId;
+            objTaskmaster.Title = entertasktitle.Text;
+
+            var content = JsonConvert.SerializeObject(objTaskmaster);
+            var client = new HttpClient();
+            string result1 = "";
+            if (isupdate == true)
+            {
+                result1 = await (await client.PostAsync("http://api.example/api/Task_API_Edit", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();    // edit
+            }
+            else
+            {
+                result1 = await (await client.PostAsync("http://api.example/api/Task_API_Create", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();  // create
+            }
+           
+
+            
+
+            BizBilling.Web.Models.getTaskMaster test = new BizBilling.Web.Models.getTaskMaster();
+
+            test = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskMaster>(result1);
+            string response = test.response;
+            
+            if (response == "success")
+            {
+                if (isupdate == true)
+                {
+
+                    Application.Current.MainPage = new App2.MasterDetailPage1();
+
+                }
+                else
+                {
+                    UploadImageNewTask uit = new UploadImageNewTask(test.Taskmaster.Tid, test.Taskmaster.Title, test.Taskmaster.Tid);
+
+    
+                    await Navigation.PushAsync(uit);
+                }
+
+            }
+            else
+            {
+                await DisplayAlert("Alert", response, "Ok");
+            }
+
+        }
+    }
+}

@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Xamarin.Forms;
+using System.Net.Http;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using BizBilling.Web.Models;
+using BizBillingApp.Model;
+
+namespace XF_Login.Pages
+{
+    public partial class AddMamberGroup : ContentPage
+    {
+        List<int> companyIdList;
+        List<int> desgIdList;
+        List<string> companyNameList;
+        List<string> desgNameList;
+        getAssigntolist ObjItemList;
+        getAssigntolist ObjItemListCompany;
+        Boolean isDesignation = true;
+		int af;
+		int bf;
+		public long GroupId;
+
+		public AddMamberGroup (long groupId)
+		{
+			InitializeComponent ();
+            getAssignTo();
+            this.Title = "Add Member";
+			this.GroupId = groupId;
+		}
+
+        private void designationClicked(object sender, EventArgs e)
+        {
+            isDesignation = true;
+            btn_designation.BackgroundColor = Color.FromHex("#0b5878");
+            btn_company.BackgroundColor = Color.FromHex("#137ca6");
+            designationLayout.IsVisible = true;
+            companyLayout.IsVisible = false;
+        }
+
+        private void CompanyClicked(object sender, EventArgs e)
+        {
+            isDesignation = false;
+            btn_designation.BackgroundColor = Color.FromHex("#137ca6");
+            btn_company.BackgroundColor = Color.FromHex("#0b5878");
+            designationLayout.IsVisible = false;
+            companyLayout.IsVisible = true;
+        }
+        private void DesignationPickeractiveid_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            getDesignation();
+        }
+        private void CompanyPickeractiveid_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            getCompany();
+        }
+        private void chkgrid(object sender, EventArgs e)
+        {
+            var check = sender as Syncfusion.XForms.Buttons.SfCheckBox;
+        }
+
+        async void getAssignTo()
+        {
+            var model2 = new Loginuser()
+            {
+                Uid = Convert.ToInt16(BizBillingApp.Utils.Variable.LRid),
+                Companyid = BizBillingApp.Utils.Variable.CompId,
+
+            };
+            var stringPayload = JsonConvert.SerializeObject(model2);
+            var httpClient = new HttpClient();
+            var httpResponse = await httpClient.PostAsync("http://billing.example/api/Task_API_Assignto_master", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
+
+            var response = await httpResponse.Content.ReadAsStringAsync();
+            var ObjItemList = new getDesgnationList();
+            ObjItemList = JsonConvert.DeserializeObject<getDesgnationList>(response);
+            var status = ObjItemList.response;
+            if (status == "success")
+            {
+                desgIdList = new List<int>();
+                desgNameList = new List<string>();
+                companyIdList = new List<int>();
+                companyNameList = new List<string>();
+
+                for (int i = 0; i < ObjItemList.Compnanylist.Count; i++)
+                {
+                    companyIdList.Add(ObjItemList.Compnanylist[i].Companyid);
+                    companyNameList.Add(ObjItemList.Compnanylist[i].Companyname);
+                }
+
+                for (int i = 0; i < ObjItemList.DesignationList.Count; i++)
+                {
+                    desgIdList.Add(ObjItemList.DesignationList[i].Designationid);
+                    desgNameList.Add(ObjItemList.DesignationList[i].Designationname);
+                }
+                companypickeractive.ItemsSource = companyNameList;
+                designationpickeractive.ItemsSource = desgNameList;
+            }
+            else
+            {
+                await DisplayAlert("Alert", status, "Ok");
+                return;
+            }
+
+        }
+
+        async void getDesignation()
+        {
+
+            var model1 = new Loginuser()
+            {
+                Uid = Convert.ToInt16(BizBillingApp.Utils.Variable.LRid),
+            };
+
+            var index = designationpickeractive.SelectedIndex;
+            model1.Companyid = desgIdList[index];
+
+            model1.Name = "designation";
+
+            var stringPayload = JsonConvert.SerializeObject(model1);
+            var httpClient = new HttpClient();
+            var httpResponse = await httpClient.PostAsync("http://billing.example/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
+
+            var response = await httpResponse.Content.ReadAsStringAsync();
+            ObjItemList = new getAssigntolist();
+            ObjItemList = JsonConvert.DeserializeObject<getAssigntolist>(response);
+            var status = ObjItemList.response;
+            if (status == "success")
+            {
+                designationListView.ItemsSource = ObjItemList.Assigntolist;
+            }
+            else
+            {
+                await DisplayAlert("Alert", status, "Ok");
+                return;
+            }
+
+        }
+
+        async void getCompany()
+        {
+
+            var model2 = new Loginuser()
+            {
+                Uid = Convert.ToInt16(BizBillingApp.Utils.Variable.LRid),
+            };
+
+            var index = companypickeractive.SelectedIndex;
+            model2.Companyid = companyIdList[index];
+
+            model2.Name = "Company";
+
+            var stringPayload = JsonConvert.SerializeObject(model2);
+            var httpClient = new HttpClient();
+            var httpResponse = await httpClient.PostAsync("http://billing.example/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
+
+            var response = await httpResponse.Content.ReadAsStringAsync();
+            ObjItemListCompany = new getAssigntolist();
+            ObjItemListCompany = JsonConvert.DeserializeObject<getAssigntolist>(response);
+            var status = ObjItemListCompany.response;
+            if (status == "success")
+            {
+                companyListView.ItemsSource = ObjItemListCompany.Assigntolist;
+            }
+            else
+            {
+                await DisplayAlert("Alert", status, "Ok");
+                return;
+            }
+
+        }
+
+        public void onDesignationItemTap(object sender, ItemTappedEventArgs e)
+        {
+            ((ListView)sender).SelectedItem = null;
+        }
+
+        async void Button_submit(object sender, EventArgs e)
+        {
+			af = 0; bf = 0;
+			if (!isDesignation)
+			{
+				if (ObjItemListCompany == null || ObjItemListCompany.Assigntolist.Count == 0)
+				{
+					await DisplayAlert("Alert", "Please select atleast one person!", "Ok");
+					return;
+				}
+				for (int i = 0; i < ObjItemListCompany.Assigntolist.Count; i++)
+				{
+					if (ObjItemListCompany.Assigntolist[i].isCk)
+					{
+						var model = new GroupTbl
+						{
+							GroupId = GroupId,
+							Uid = ObjItemListCompany.Assigntolist[i].Uid
+						};
+						af++;
+						submitAssigment(model);
+					}
+				}
+			}
+			else
+			{
+				if (ObjItemList == null || ObjItemList.Assigntolist.Count == 0)
+				{
+					await DisplayAlert("Alert", "Please select atleast one person!", "Ok");
+					return;
+				}
+				for (int i = 0; i < ObjItemList.Assigntolist.Count; i++)
+				{
+					if (ObjItemList.Assigntolist[i].isCk)
+					{
+						var model = new GroupTbl
+						{
+							GroupId = GroupId,
+							Uid = ObjItemList.Assigntolist[i].Uid
+						};
+						af++;
+						submitAssigment(model);
+					}
+				}
+			}
+        }
+
+        void ExitBtn(object sender, EventArgs e)
+        {
+			Navigation.PopAsync();
+        }
+
+		async void submitAssigment(GroupTbl a)
+		{
+			var stringPayload = JsonConvert.SerializeObject(a);
+			var httpClient = new HttpClient();
+			var httpResponse = await httpClient.PostAsync("http://billing.example/api/GroupMaster_API_Assignto_create", new StringContent(stringPayload, Encoding.UTF8, "application/json"));
+
+			var response = await httpResponse.Content.ReadAsStringAsync();
+
+			var ObjItemList4 = new getGroupViewTable();
+			ObjItemList4 = JsonConvert.DeserializeObject<getGroupViewTable>(response);
+			var status = ObjItemList4.response;
+
+			bf++;
+			if (af == bf)
+			{
+				if (await DisplayAlert("Alert", ObjItemList4.message, "Ok", "Add More"))
+				{
+					BizBillingApp.Utils.Variable.groupmemberListView.ItemsSource = ObjItemList4.Groupmemberlist;
+					await Navigation.PopAsync();
+				}
+			}
+		}
+	}
+}
