@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 namespace App2
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("SfImageEditorPage.xaml")]
     public partial class SfImageEditorPage : ContentPage
     {
         string _fileName;

@@ -7,6 +7,16 @@ namespace App2.Pages
 
     public partial class HomePage : ContentPage
     {
+        private Picker dataPicker, createdPicker;
+        private Label totaltaskt, totaltaskHigh, totaltaskNormal, totaltaskLow;
+        private Label totalprocesst, processingtaskHigh, processingtaskNormal, processingtaskLow;
+        private Label totalcomplatedt, compltedtaskHigh, compltedtaskNormal, compltedtaskLow;
+        private Label taskpanddingt, penddingHigh, penddingNormal, penddingLow, r;
+        private StackLayout totaltasklayout, processinglayout, completedlayout, penddinlayout, MainLayout;
+        private Button newtask;
+        private SfCircularProgressBar Sfpbar;
+        private ContentView popupView;
+        private string data, createdtype;
 
         /// <summary>
         /// Builds the dashboard in code; pending caption label is swapped for field r after

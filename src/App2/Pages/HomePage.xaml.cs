@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Text;
-using App2.ViewModels;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -193,7 +192,7 @@ namespace App2.Pages
             if (BizBillingApp.JsonModel.NetworkCheck.IsInternet())
             {
                 HttpClient client = new HttpClient();
-                var response = await client.PostAsync("http://tasks.example/api/Notification_API_Read", new StringContent(userInfo, Encoding.UTF8, "application/json"));
+                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Notification_API_Read", new StringContent(userInfo, Encoding.UTF8, "application/json"));
                 var result = await response.Content.ReadAsStringAsync();
 
             }
@@ -218,7 +217,7 @@ namespace App2.Pages
             if (BizBillingApp.JsonModel.NetworkCheck.IsInternet())
             {
                 HttpClient client = new HttpClient();
-                var response = await client.PostAsync("http://tasks.example/api/Master_API_List", new StringContent(userdata, Encoding.UTF8, "application/json"));
+                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Master_API_List", new StringContent(userdata, Encoding.UTF8, "application/json"));
                 var result = await response.Content.ReadAsStringAsync();
 
                 if (result != "")
@@ -265,7 +264,7 @@ namespace App2.Pages
             if (BizBillingApp.JsonModel.NetworkCheck.IsInternet())
             {
                 HttpClient client = new HttpClient();
-                var response = await client.PostAsync("http://tasks.example/api/Dashboard_API_List", new StringContent(userdata, Encoding.UTF8, "application/json"));
+                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Dashboard_API_List", new StringContent(userdata, Encoding.UTF8, "application/json"));
                 var result = await response.Content.ReadAsStringAsync();
 
                 if (result != "")

@@ -58,11 +58,11 @@ namespace BizBillingApp.Pages
             var response = "";
             if (groupId == 0)
             {
-                response = await (await client.PostAsync(@"http://api.billing.example/api/GroupMaster_API_Create", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                response = await (await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Create", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
             }
             else
             {
-                response = await (await client.PostAsync(@"http://api.billing.example/api/GroupMaster_API_Update", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                response = await (await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Update", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
             }
             getGroupTbl getCatg_Obj1 = new getGroupTbl();
             getCatg_Obj1 = JsonConvert.DeserializeObject<getGroupTbl>(response);

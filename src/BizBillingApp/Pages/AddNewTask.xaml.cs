@@ -124,11 +124,11 @@ namespace BizBillingApp.Pages
             string result1 = "";
             if (isupdate == true)
             {
-                result1 = await (await client.PostAsync("http://api.example/api/Task_API_Edit", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();    // edit
+                result1 = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Edit", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();    // edit
             }
             else
             {
-                result1 = await (await client.PostAsync("http://api.example/api/Task_API_Create", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();  // create
+                result1 = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Create", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();  // create
             }
            
 

@@ -38,7 +38,7 @@ namespace BizBillingApp.Pages
             popupView.IsVisible = true;
             if (NetworkCheck.IsInternet())
             {
-                string uri = "http://billing.example/api/GroupMaster_API_List";
+                string uri = ServerPath.Link + "/api/GroupMaster_API_List";
 
                 GroupTbl mList = new GroupTbl();
                 mList.Companyid = System.Convert.ToInt16(Application.Current.Properties["CompId"]);

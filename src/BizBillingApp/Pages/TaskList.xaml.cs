@@ -118,7 +118,7 @@ namespace BizBillingApp.Pages
                 };
                 string json = JsonConvert.SerializeObject(user);
                 HttpClient client = new HttpClient();
-                var response = await client.PostAsync("http://tasks.example/api/Task_API_List",
+                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_List",
                                           new StringContent(json, Encoding.UTF8, "application/json"));
 
                 string name = await response.Content.ReadAsStringAsync();

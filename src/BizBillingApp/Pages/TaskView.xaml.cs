@@ -56,7 +56,7 @@ namespace BizBillingApp.Pages
                 };
                 var json = JsonConvert.SerializeObject(obj);
                 HttpClient client = new HttpClient();               
-                var response = await client.PostAsync("http://tasks.example/api/Task_API_View", new StringContent(json, Encoding.UTF8, "application/json"));
+                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_View", new StringContent(json, Encoding.UTF8, "application/json"));
                 var content = await response.Content.ReadAsStringAsync();
                 ObjItemList = new getTaskSinglefull();
                 ObjItemList = JsonConvert.DeserializeObject<getTaskSinglefull>(content);
@@ -106,7 +106,7 @@ namespace BizBillingApp.Pages
                 };
                 var json = JsonConvert.SerializeObject(obj);
                 HttpClient client = new HttpClient();
-                var response = await client.PostAsync("http://tasks.example/api/Task_API_Replymember", new StringContent(json, Encoding.UTF8, "application/json"));
+                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replymember", new StringContent(json, Encoding.UTF8, "application/json"));
                 var content = await response.Content.ReadAsStringAsync();
                 BizBilling.Web.Models.getReplyuserlist ObjItemList = new BizBilling.Web.Models.getReplyuserlist();
                 ObjItemList = JsonConvert.DeserializeObject<BizBilling.Web.Models.getReplyuserlist>(content);
@@ -161,7 +161,7 @@ namespace BizBillingApp.Pages
 
                 var json = JsonConvert.SerializeObject(objd);
                 HttpClient client = new HttpClient();
-                var response = await client.PostAsync("http://tasks.example/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
+                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
                 var content = await response.Content.ReadAsStringAsync();
                 BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
                 res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
@@ -204,7 +204,7 @@ namespace BizBillingApp.Pages
 
                 var json = JsonConvert.SerializeObject(objd);
                 HttpClient client = new HttpClient();
-                var response = await client.PostAsync("http://tasks.example/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
+                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
                 var content = await response.Content.ReadAsStringAsync();
                 BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
                 res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
@@ -239,7 +239,7 @@ namespace BizBillingApp.Pages
                 };
                 var json = JsonConvert.SerializeObject(obj);
                 HttpClient client = new HttpClient();
-                var response = await client.PostAsync("http://tasks.example/api/Task_API_Replyremark_view", new StringContent(json, Encoding.UTF8, "application/json"));
+                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_view", new StringContent(json, Encoding.UTF8, "application/json"));
                 var content = await response.Content.ReadAsStringAsync();
                 BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
                 res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
@@ -358,7 +358,7 @@ namespace BizBillingApp.Pages
 
         public async void AttachmentItemTaped(object sender, ItemTappedEventArgs e)
         {
-            await Browser.OpenAsync((e.Item as Taskattachment).Attachment, BrowserLaunchMode.SystemPreferred);
+            await Browser.OpenAsync((e.Item as BizBillingApp.Model.Taskattachment).Attachment, BrowserLaunchMode.SystemPreferred);
             if (e.Item == null)
                 return;
 

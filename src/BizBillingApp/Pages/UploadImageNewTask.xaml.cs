@@ -72,7 +72,7 @@ namespace BizBillingApp.Pages
 
 
             HttpClient client = new HttpClient();
-            var response = await client.PostAsync(new Uri("http://tasks.example/api/TaskAttachment_API_Create"),
+            var response = await client.PostAsync(new Uri(BizBillingApp.Utils.ServerPath.Link + "/api/TaskAttachment_API_Create"),
                 new StringContent(JSONObj, Encoding.UTF8, "application/json"));
             var result = await response.Content.ReadAsStringAsync();
 
@@ -111,7 +111,7 @@ namespace BizBillingApp.Pages
 
 
                     HttpClient client = new HttpClient();
-                    var response = await client.PostAsync(new Uri("http://tasks.example/api/TaskAttachment_API_Delete"),
+                    var response = await client.PostAsync(new Uri(BizBillingApp.Utils.ServerPath.Link + "/api/TaskAttachment_API_Delete"),
                         new StringContent(JSONObj, Encoding.UTF8, "application/json"));
                     var result = await response.Content.ReadAsStringAsync();
 

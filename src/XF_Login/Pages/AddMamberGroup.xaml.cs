@@ -71,7 +71,7 @@ namespace XF_Login.Pages
             };
             var stringPayload = JsonConvert.SerializeObject(model2);
             var httpClient = new HttpClient();
-            var httpResponse = await httpClient.PostAsync("http://billing.example/api/Task_API_Assignto_master", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
+            var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_master", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
 
             var response = await httpResponse.Content.ReadAsStringAsync();
             var ObjItemList = new getDesgnationList();
@@ -121,7 +121,7 @@ namespace XF_Login.Pages
 
             var stringPayload = JsonConvert.SerializeObject(model1);
             var httpClient = new HttpClient();
-            var httpResponse = await httpClient.PostAsync("http://billing.example/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
+            var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
 
             var response = await httpResponse.Content.ReadAsStringAsync();
             ObjItemList = new getAssigntolist();
@@ -154,7 +154,7 @@ namespace XF_Login.Pages
 
             var stringPayload = JsonConvert.SerializeObject(model2);
             var httpClient = new HttpClient();
-            var httpResponse = await httpClient.PostAsync("http://billing.example/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
+            var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
 
             var response = await httpResponse.Content.ReadAsStringAsync();
             ObjItemListCompany = new getAssigntolist();
@@ -233,7 +233,7 @@ namespace XF_Login.Pages
 		{
 			var stringPayload = JsonConvert.SerializeObject(a);
 			var httpClient = new HttpClient();
-			var httpResponse = await httpClient.PostAsync("http://billing.example/api/GroupMaster_API_Assignto_create", new StringContent(stringPayload, Encoding.UTF8, "application/json"));
+			var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/GroupMaster_API_Assignto_create", new StringContent(stringPayload, Encoding.UTF8, "application/json"));
 
 			var response = await httpResponse.Content.ReadAsStringAsync();
 

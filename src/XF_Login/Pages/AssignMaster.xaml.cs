@@ -104,7 +104,7 @@ namespace XF_Login.Pages
             };
 
             var client = new HttpClient();
-            var uri = new Uri("http://tasks.example/api/Task_API_Assignto_master");
+            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_master");
 
             var jsonObj = JsonConvert.SerializeObject(helper);
 
@@ -165,7 +165,7 @@ namespace XF_Login.Pages
             helper.Companyid = desgIdList[va];
             helper.Name = "designation";
             var client = new HttpClient();
-            var uri = new Uri("http://tasks.example/api/Task_API_Assignto_member");
+            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_member");
 
             var jsonObj = JsonConvert.SerializeObject(helper);
 
@@ -194,7 +194,7 @@ namespace XF_Login.Pages
             helper.Companyid = companyIdList[va];
             helper.Name = "Company";
             var client = new HttpClient();
-            var uri = new Uri("http://tasks.example/api/Task_API_Assignto_member");
+            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_member");
 
             var jsonObj = JsonConvert.SerializeObject(helper);
 
@@ -223,7 +223,7 @@ namespace XF_Login.Pages
             helper.Companyid = groupIdList[va];
             helper.Name = "Group";
             var client = new HttpClient();
-            var uri = new Uri("http://tasks.example/api/Task_API_Assignto_member");
+            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_member");
 
             var jsonObj = JsonConvert.SerializeObject(helper);
 
@@ -329,7 +329,7 @@ namespace XF_Login.Pages
         async void submitAssigment(Taskforword a)
         {
             var client = new HttpClient();
-            var uri = new Uri("http://tasks.example/api/Task_API_Assignto_create");
+            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_create");
 
             var jsonObj = JsonConvert.SerializeObject(a);
 

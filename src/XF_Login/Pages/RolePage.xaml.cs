@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 
 using BizBilling.Web.Models;
 using BizBillingApp.Model;
-using BizBillingApp.MSData;
 using BizBillingApp.JsonModel;
 using System.Timers;
 using Xamarin.Essentials;
@@ -46,7 +45,7 @@ namespace XF_Login.Pages
 
                 HttpClient client = new HttpClient();
 
-                var response = await client.PostAsync("http://api.example/api/Login_Role_API",
+                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Login_Role_API",
                                                 new StringContent(json, Encoding.UTF8, "application/json"));
 
 

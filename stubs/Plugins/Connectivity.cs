@@ -1,0 +1,12 @@
+// Stand-in for Xam.Plugin.Connectivity (not served here): asks the OS whether a network is up.
+using System.Net.NetworkInformation;
+
+namespace Plugin.Connectivity
+{
+    public class CrossConnectivity
+    {
+        public static CrossConnectivity Current { get; } = new CrossConnectivity();
+
+        public bool IsConnected => NetworkInterface.GetIsNetworkAvailable();
+    }
+}
