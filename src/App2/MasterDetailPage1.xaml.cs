@@ -64,7 +64,7 @@ namespace App2
                         Application.Current.Properties.Remove("CompId");
 
                         Application.Current.Properties.Remove("Userid");
-                        Application.Current.Properties.Remove("CompId");
+                        Application.Current.Properties.Remove("Name");
                         Application.Current.MainPage = new LoginPage();
                     }
 

@@ -156,6 +156,10 @@ namespace App2.Pages
             BackgroundColor = Color.FromHex("#F1F1F1");
             Title = "Dashboard";
 
+            var notificationItem = new ToolbarItem { Text = "Notifications" };
+            notificationItem.Clicked += Notification_Clicked;
+            ToolbarItems.Add(notificationItem);
+
             // Filters
             dataPicker = new Picker
             {

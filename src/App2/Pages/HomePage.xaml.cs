@@ -192,7 +192,7 @@ namespace App2.Pages
             if (BizBillingApp.JsonModel.NetworkCheck.IsInternet())
             {
                 HttpClient client = new HttpClient();
-                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Notification_API_Read", new StringContent(userInfo, Encoding.UTF8, "application/json"));
+                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Notification_API_Read", new StringContent(userdata, Encoding.UTF8, "application/json"));
                 var result = await response.Content.ReadAsStringAsync();
 
             }
@@ -214,6 +214,7 @@ namespace App2.Pages
         public async void GetMasterDetails()
         {
 
+            userdata = Newtonsoft.Json.JsonConvert.SerializeObject(b);
             if (BizBillingApp.JsonModel.NetworkCheck.IsInternet())
             {
                 HttpClient client = new HttpClient();

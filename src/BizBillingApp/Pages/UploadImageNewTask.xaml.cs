@@ -204,7 +204,7 @@ namespace BizBillingApp.Pages
 
             if (file == null)
                 return;
-            string[] names = file.Path.Split('\\');
+            string[] names = file.Path.Split('/');
             filename = names[names.Length - 1].ToString();
             selectedfilename.Text = filename;
             signatureImage.Source = ImageSource.FromFile(file.Path);
