@@ -38,7 +38,7 @@ namespace Phone
         public string Run(string line)
         {
             string complaint = null;
-            OnLoop(() => complaint = Answer(line) ? null : Command(line));
+            OnLoop(() => complaint = Answer(line) ? null : prompts.Count > 0 ? "answer the alert first" : Command(line));
             return (complaint != null ? complaint + "\n" : "") + Screen();
         }
 
