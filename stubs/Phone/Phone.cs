@@ -89,7 +89,7 @@ namespace Phone
             return pages;
         }
 
-        Page Top()
+        public Page Top()
         {
             var page = app.MainPage?.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
             while (true)
