@@ -16,9 +16,11 @@ namespace App2.Tests
         public static PhoneHost Open(string dataFile = null) => new PhoneHost(dataFile ?? NewDataFile());
 
         /// <summary>Signs a seeded user in (password: user id + "123") and submits the first role, or the one named.</summary>
-        public static PhoneHost SignedIn(string user = "asha", string role = null, string dataFile = null)
+        public static PhoneHost SignedIn(string user = "asha", string role = null, string dataFile = null) => SignIn(Open(dataFile), user, role);
+
+        /// <summary>Signs a seeded user in on the sign-in page that the phone shows.</summary>
+        public static PhoneHost SignIn(PhoneHost phone, string user, string role = null)
         {
-            var phone = Open(dataFile);
             phone.Run("type userid " + user);
             phone.Run("type password " + user + "123");
             phone.Run("click Login");

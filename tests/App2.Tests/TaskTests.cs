@@ -190,10 +190,7 @@ namespace App2.Tests
 
             phone.Run("menu");
             phone.Run("row ListView 4");
-            phone.Run("type userid ben");
-            phone.Run("type password ben123");
-            phone.Run("click Login");
-            phone.Run("click Submit");
+            Session.SignIn(phone, "ben");
             OpenTask(phone, 0);
             screen = phone.Run("tap Fix pump");
             Assert.Contains("AssignTo button: [Assign To]", screen);
