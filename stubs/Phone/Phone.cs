@@ -162,14 +162,14 @@ namespace Phone
                         }
                     }
                     return "nothing to tap holds " + rest;
-                case "row" when Named(name) is ListView list && int.TryParse(text, out int row) && row < Rows(list).Count:
-                    list.NotifyRowTapped(row, Rows(list)[row]);
+                case "row" when Named(name) is ListView list && int.TryParse(text, out int row) && Rows(list) is var rows && row < rows.Count:
+                    list.NotifyRowTapped(row, rows[row]);
                     return null;
                 case "check" when Named(name) is CheckBox box:
                     box.IsChecked = !box.IsChecked;
                     return null;
-                case "check" when Named(name) is ListView list && int.TryParse(text, out int row) && row < Rows(list).Count:
-                    var rowBox = Visible(((ViewCell)Rows(list)[row]).View).OfType<CheckBox>().First();
+                case "check" when Named(name) is ListView list && int.TryParse(text, out int row) && Rows(list) is var rows && row < rows.Count:
+                    var rowBox = Visible(((ViewCell)rows[row]).View).OfType<CheckBox>().First();
                     rowBox.IsChecked = !rowBox.IsChecked;
                     return null;
                 case "refresh" when Named(name) is ListView list:
