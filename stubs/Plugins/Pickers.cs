@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Plugin.FilePicker and Xam.Plugin.Media (not served here): the phone's file
 // and photo pickers. Each prints a one-line prompt and takes the path typed on the next line of
-// standard input; an empty line (or the end of input) cancels and gives null.
+// standard input; an empty line (or the end of input) cancels and gives null, and so does a path to
+// no file, as the phone's pickers only offer files that exist.
 using System;
 using System.Threading.Tasks;
 
@@ -34,7 +35,10 @@ namespace Plugin.FilePicker
         {
             Console.Out.WriteLine(question);
             string line = Console.In.ReadLine();
-            return string.IsNullOrEmpty(line) ? null : line;
+            if (string.IsNullOrEmpty(line)) return null;
+            if (System.IO.File.Exists(line)) return line;
+            Console.Out.WriteLine("No such file: " + line);
+            return null;
         }
     }
 }

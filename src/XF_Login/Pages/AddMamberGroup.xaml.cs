@@ -180,6 +180,7 @@ namespace XF_Login.Pages
         async void Button_submit(object sender, EventArgs e)
         {
 			af = 0; bf = 0;
+			var members = new List<GroupTbl>();
 			if (!isDesignation)
 			{
 				if (ObjItemListCompany == null || ObjItemListCompany.Assigntolist.Count == 0)
@@ -197,7 +198,7 @@ namespace XF_Login.Pages
 							Uid = ObjItemListCompany.Assigntolist[i].Uid
 						};
 						af++;
-						submitAssigment(model);
+						members.Add(model);
 					}
 				}
 			}
@@ -218,10 +219,12 @@ namespace XF_Login.Pages
 							Uid = ObjItemList.Assigntolist[i].Uid
 						};
 						af++;
-						submitAssigment(model);
+						members.Add(model);
 					}
 				}
 			}
+			foreach (var member in members)
+				await submitAssigment(member);
         }
 
         void ExitBtn(object sender, EventArgs e)
@@ -229,7 +232,7 @@ namespace XF_Login.Pages
 			Navigation.PopAsync();
         }
 
-		async void submitAssigment(GroupTbl a)
+		async System.Threading.Tasks.Task submitAssigment(GroupTbl a)
 		{
 			var stringPayload = JsonConvert.SerializeObject(a);
 			var httpClient = new HttpClient();
