@@ -14,13 +14,17 @@ public partial class App : Application
             InitializeComponent();
 
             // A remembered login opens the main page only when the stored value is exactly
-            // "success".
+            // "success"; any other value, or none, opens the sign-in page.
             if (Application.Current.Properties.ContainsKey("Login"))
             {
                 string Loghistory = Application.Current.Properties["Login"].ToString();
                 if (Loghistory == "success")
                 {
                     Application.Current.MainPage = new MasterDetailPage1();
+                }
+                else
+                {
+                    MainPage = new LoginPage();
                 }
             }
             else

@@ -7,7 +7,7 @@ namespace App2.Tests
     public class DashboardTests
     {
         [Fact]
-        public void Dashboard_CountsByStatusAndPriority_ForAllAndCreated_AndOpensRows()
+        public void Dashboard_CountsByStatusAndPriority_ForAllAndCreated_OpensRows_AndSurvivesUnreachableServer()
         {
             var phone = Session.SignedIn();
             Session.CreateTask(1, "Own urgent", 1);
@@ -34,6 +34,12 @@ namespace App2.Tests
             Assert.StartsWith("== AddNewTask", phone.Run("click NEW TASK"));
             phone.Run("up");
             Assert.StartsWith("== TaskList", phone.Run("click REPORTS"));
+
+            phone.Run("up");
+            Assert.Contains("ALERT Alert: Server error. Please try again. [Ok]", Session.Unreachable(phone, "pick dataPicker This Week"));
+            screen = phone.Run("Ok");
+            Assert.StartsWith("== HomePage: Dashboard", screen);
+            Assert.DoesNotContain("Loading...", screen);
         }
 
         [Fact]

@@ -30,6 +30,23 @@ namespace App2.Tests
             return phone;
         }
 
+        /// <summary>A new data file holding a remembered sign-in of user uid in Acme Traders, as Admin, with the stored "Login" value given.</summary>
+        public static string RememberedSignIn(int uid, string login = "success")
+        {
+            string data = NewDataFile();
+            File.WriteAllText(data, "{\"Login\":\"" + login + "\",\"Userid\":" + uid + ",\"CompId\":1,\"CompName\":\"Acme Traders\",\"Name\":\"Asha Rao\",\"RoleId\":1,\"RoleName\":\"Admin\"}");
+            return data;
+        }
+
+        /// <summary>Runs one input line while the server can't be reached: the app's address points at a closed loopback port.</summary>
+        public static string Unreachable(PhoneHost phone, string line)
+        {
+            string link = BizBillingApp.Utils.ServerPath.Link;
+            BizBillingApp.Utils.ServerPath.Link = "http://127.0.0.1:1";
+            try { return phone.Run(line); }
+            finally { BizBillingApp.Utils.ServerPath.Link = link; }
+        }
+
         public static JObject Post(string endpoint, object body)
         {
             using var client = new HttpClient();

@@ -9,9 +9,10 @@ namespace App2.Tests
     public class SignInTests
     {
         [Fact]
-        public void OpenApp_WithoutStoredLogin_ShowsSignInPage()
+        public void OpenApp_WithoutSuccessfulStoredLogin_ShowsSignInPage()
         {
             Assert.StartsWith("== LoginPage", Session.Open().Screen());
+            Assert.StartsWith("== LoginPage", Session.Open(Session.RememberedSignIn(1, "failed")).Screen());
         }
 
         [Fact]
@@ -102,8 +103,7 @@ namespace App2.Tests
             Assert.Contains("ALERT Exit!: Do you want to exit? [Yes/No]", phone.Run("back"));
             Assert.StartsWith("== HomePage", phone.Run("No"));
 
-            string data = Session.NewDataFile();
-            File.WriteAllText(data, "{\"Login\":\"success\",\"Userid\":1,\"CompId\":1,\"CompName\":\"Acme Traders\",\"Name\":\"Asha Rao\",\"RoleId\":1,\"RoleName\":\"Admin\"}");
+            string data = Session.RememberedSignIn(1);
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Phone.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
             start.Environment["BIZBILLING_PHONE_DATA"] = data;
             using var process = Process.Start(start);

@@ -30,12 +30,12 @@ namespace App2.Pages
             {
                 if (Application.Current.Properties["Login"].ToString() == "success")
                 {
-                    BizBillingApp.Utils.Variable.CompId = System.Convert.ToInt16(Application.Current.Properties["CompId"]);
+                    BizBillingApp.Utils.Variable.CompId = System.Convert.ToInt32(Application.Current.Properties["CompId"]);
                     BizBillingApp.Utils.Variable.Userid = System.Convert.ToString(Application.Current.Properties["Userid"]);
                     BizBillingApp.Utils.Variable.LRid = System.Convert.ToString(Application.Current.Properties["RoleId"]);
                     BizBillingApp.Utils.Variable.LRName = System.Convert.ToString(Application.Current.Properties["RoleName"]);
-                    b.Companyid = System.Convert.ToInt16(Application.Current.Properties["CompId"]);
-                    b.Uid = System.Convert.ToInt16(Application.Current.Properties["Userid"]);
+                    b.Companyid = System.Convert.ToInt32(Application.Current.Properties["CompId"]);
+                    b.Uid = System.Convert.ToInt32(Application.Current.Properties["Userid"]);
                     b.Name = "This Week";
                     b.Ssoid = "All";
 
@@ -53,6 +53,7 @@ namespace App2.Pages
             else
             {
                 Application.Current.MainPage = new LoginPage();
+                return;
             }
 
 
@@ -191,10 +192,16 @@ namespace App2.Pages
         {
             if (BizBillingApp.JsonModel.NetworkCheck.IsInternet())
             {
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Notification_API_Read", new StringContent(userdata, Encoding.UTF8, "application/json"));
-                var result = await response.Content.ReadAsStringAsync();
-
+                try
+                {
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Notification_API_Read", new StringContent(userdata, Encoding.UTF8, "application/json"));
+                    var result = await response.Content.ReadAsStringAsync();
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
+                }
             }
             else
             {
@@ -217,33 +224,40 @@ namespace App2.Pages
             userdata = Newtonsoft.Json.JsonConvert.SerializeObject(b);
             if (BizBillingApp.JsonModel.NetworkCheck.IsInternet())
             {
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Master_API_List", new StringContent(userdata, Encoding.UTF8, "application/json"));
-                var result = await response.Content.ReadAsStringAsync();
-
-                if (result != "")
+                try
                 {
-                    BizBilling.Web.Models.getMasterDetails taxlist = Newtonsoft.Json.JsonConvert.DeserializeObject<BizBilling.Web.Models.getMasterDetails>(result);
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Master_API_List", new StringContent(userdata, Encoding.UTF8, "application/json"));
+                    var result = await response.Content.ReadAsStringAsync();
 
-                    BizBillingApp.Utils.Variable.priorityMaster = taxlist.PriorityMaster;
-                    BizBillingApp.Utils.Variable.TaskSubjectList = taxlist.TaskSubjectMaster;
-
-                    BizBillingApp.Utils.Variable.priorityNameList.Clear();
-                    BizBillingApp.Utils.Variable.priorityIDList.Clear();
-                    for (int i=0;i< taxlist.PriorityMaster.Count;i++)
+                    if (result != "")
                     {
-                        BizBillingApp.Utils.Variable.priorityNameList.Add(taxlist.PriorityMaster[i].Priorityname);
-                        BizBillingApp.Utils.Variable.priorityIDList.Add(taxlist.PriorityMaster[i].Priorityid);
-                    }
+                        BizBilling.Web.Models.getMasterDetails taxlist = Newtonsoft.Json.JsonConvert.DeserializeObject<BizBilling.Web.Models.getMasterDetails>(result);
+
+                        BizBillingApp.Utils.Variable.priorityMaster = taxlist.PriorityMaster;
+                        BizBillingApp.Utils.Variable.TaskSubjectList = taxlist.TaskSubjectMaster;
+
+                        BizBillingApp.Utils.Variable.priorityNameList.Clear();
+                        BizBillingApp.Utils.Variable.priorityIDList.Clear();
+                        for (int i=0;i< taxlist.PriorityMaster.Count;i++)
+                        {
+                            BizBillingApp.Utils.Variable.priorityNameList.Add(taxlist.PriorityMaster[i].Priorityname);
+                            BizBillingApp.Utils.Variable.priorityIDList.Add(taxlist.PriorityMaster[i].Priorityid);
+                        }
 
 
-                    BizBillingApp.Utils.Variable.tsNameList.Clear();
-                    BizBillingApp.Utils.Variable.tsIDList.Clear();
-                    for (int i = 0; i < taxlist.TaskSubjectMaster.Count; i++)
-                    {
-                        BizBillingApp.Utils.Variable.tsNameList.Add(taxlist.TaskSubjectMaster[i].Tasksubjectname);
-                        BizBillingApp.Utils.Variable.tsIDList.Add(taxlist.TaskSubjectMaster[i].Tsid);
+                        BizBillingApp.Utils.Variable.tsNameList.Clear();
+                        BizBillingApp.Utils.Variable.tsIDList.Clear();
+                        for (int i = 0; i < taxlist.TaskSubjectMaster.Count; i++)
+                        {
+                            BizBillingApp.Utils.Variable.tsNameList.Add(taxlist.TaskSubjectMaster[i].Tasksubjectname);
+                            BizBillingApp.Utils.Variable.tsIDList.Add(taxlist.TaskSubjectMaster[i].Tsid);
+                        }
                     }
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                 }
 
             }
@@ -264,40 +278,44 @@ namespace App2.Pages
 
             if (BizBillingApp.JsonModel.NetworkCheck.IsInternet())
             {
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Dashboard_API_List", new StringContent(userdata, Encoding.UTF8, "application/json"));
-                var result = await response.Content.ReadAsStringAsync();
-
-                if (result != "")
+                try
                 {
-                    ObjTaxList = new BizBilling.Web.Models.getDashboard();
-                    ObjTaxList = Newtonsoft.Json.JsonConvert.DeserializeObject<BizBilling.Web.Models.getDashboard>(result);
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Dashboard_API_List", new StringContent(userdata, Encoding.UTF8, "application/json"));
+                    var result = await response.Content.ReadAsStringAsync();
 
-                    totaltaskt.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotal);
-                    totaltaskHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotalH);
-                    totaltaskNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotalN);
-                    totaltaskLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotalL);
+                    if (result != "")
+                    {
+                        ObjTaxList = new BizBilling.Web.Models.getDashboard();
+                        ObjTaxList = Newtonsoft.Json.JsonConvert.DeserializeObject<BizBilling.Web.Models.getDashboard>(result);
 
-                    totalprocesst.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcess);
-                    processingtaskHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcessH);
-                    processingtaskNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcessN);
-                    processingtaskLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcessL);
+                        totaltaskt.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotal);
+                        totaltaskHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotalH);
+                        totaltaskNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotalN);
+                        totaltaskLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotalL);
 
-                    totalcomplatedt.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompleted);
-                    compltedtaskHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompletedH);
-                    compltedtaskNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompletedN);
-                    compltedtaskLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompletedL);
+                        totalprocesst.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcess);
+                        processingtaskHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcessH);
+                        processingtaskNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcessN);
+                        processingtaskLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcessL);
 
-                    taskpanddingt.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPending);
-                    penddingHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPendingH);
-                    penddingNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPendingN);
-                    penddingLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPendingL);
+                        totalcomplatedt.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompleted);
+                        compltedtaskHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompletedH);
+                        compltedtaskNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompletedN);
+                        compltedtaskLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompletedL);
 
-                    int k = ObjTaxList.Notification.Count;
+                        taskpanddingt.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPending);
+                        penddingHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPendingH);
+                        penddingNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPendingN);
+                        penddingLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPendingL);
 
+                        int k = ObjTaxList.Notification.Count;
 
-                    popupView.IsVisible = false;
-
+                    }
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                 }
 
             }
@@ -305,7 +323,7 @@ namespace App2.Pages
             {
                 await DisplayAlert("JSONParsing", "No network is available.", "Ok");
             }
-
+            popupView.IsVisible = false;
 
         }
 
