@@ -22,6 +22,7 @@ namespace App2.Tests
             Assert.Equal("Enter at least 3 characters.", Validation.UserNamevalidation("ab", true).message);
             Assert.True(Validation.UserNamevalidation("abc", true).flag);
             Assert.False(Validation.UserNamevalidation("ab", false).flag);
+            Assert.True(Validation.UserNamevalidation(null, false).flag);
         }
 
         [Fact]

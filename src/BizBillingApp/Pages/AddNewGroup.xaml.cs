@@ -46,8 +46,8 @@ namespace BizBillingApp.Pages
             }
             var details = JsonConvert.SerializeObject(new GroupTbl
             {
-                Uid = Convert.ToInt16(Application.Current.Properties["Userid"]),
-                Companyid = Convert.ToInt16(Application.Current.Properties["CompId"]),
+                Uid = Convert.ToInt32(Application.Current.Properties["Userid"]),
+                Companyid = Convert.ToInt32(Application.Current.Properties["CompId"]),
                 GroupName = CategoryName.Text,
                 GroupId = groupId,
                 Createdt = creatdate
@@ -55,25 +55,32 @@ namespace BizBillingApp.Pages
 
             HttpClient client = new HttpClient();
 
-            var response = "";
-            if (groupId == 0)
+            try
             {
-                response = await (await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Create", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                var response = "";
+                if (groupId == 0)
+                {
+                    response = await (await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Create", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                }
+                else
+                {
+                    response = await (await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Update", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                }
+                getGroupTbl getCatg_Obj1 = new getGroupTbl();
+                getCatg_Obj1 = JsonConvert.DeserializeObject<getGroupTbl>(response);
+                var msg = getCatg_Obj1.response;
+                if (msg == "success")
+                {
+                    Utils.Variable.groupListView.ItemsSource = getCatg_Obj1.GroupTbl;
+                    await Navigation.PopAsync();
+                }
+                else
+                    await DisplayAlert("Alert", msg, "Ok");
             }
-            else
+            catch
             {
-                response = await (await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Update", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
-            getGroupTbl getCatg_Obj1 = new getGroupTbl();
-            getCatg_Obj1 = JsonConvert.DeserializeObject<getGroupTbl>(response);
-            var msg = getCatg_Obj1.response;
-            if (msg == "success")
-            {
-                Utils.Variable.groupListView.ItemsSource = getCatg_Obj1.GroupTbl;
-                await Navigation.PopAsync();
-            }
-            else
-                await DisplayAlert("Alert", msg, "Ok");
         }
     }
 }

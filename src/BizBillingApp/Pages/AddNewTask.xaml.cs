@@ -111,7 +111,7 @@ namespace BizBillingApp.Pages
             objTaskmaster.Createdate = DateTime.Now;
             int index = subjectpickeractivevalue.SelectedIndex;
             objTaskmaster.Tsid = Variable.tsIDList[index];
-            objTaskmaster.Uid = Convert.ToInt16(Variable.Userid);
+            objTaskmaster.Uid = Convert.ToInt32(Variable.Userid);
             objTaskmaster.Durationindays = Convert.ToInt16(daypickeractivevalue.SelectedItem);
             int index1 = prioritypickeractivevalue.SelectedIndex;
             objTaskmaster.Priorityid = Variable.priorityIDList[index1];
@@ -122,43 +122,50 @@ namespace BizBillingApp.Pages
             var content = JsonConvert.SerializeObject(objTaskmaster);
             var client = new HttpClient();
             string result1 = "";
-            if (isupdate == true)
+            try
             {
-                result1 = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Edit", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();    // edit
-            }
-            else
-            {
-                result1 = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Create", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();  // create
-            }
+                if (isupdate == true)
+                {
+                    result1 = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Edit", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();    // edit
+                }
+                else
+                {
+                    result1 = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Create", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();  // create
+                }
            
 
             
 
-            BizBilling.Web.Models.getTaskMaster test = new BizBilling.Web.Models.getTaskMaster();
+                BizBilling.Web.Models.getTaskMaster test = new BizBilling.Web.Models.getTaskMaster();
 
-            test = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskMaster>(result1);
-            string response = test.response;
+                test = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskMaster>(result1);
+                string response = test.response;
             
-            if (response == "success")
-            {
-                if (isupdate == true)
+                if (response == "success")
                 {
+                    if (isupdate == true)
+                    {
 
-                    Application.Current.MainPage = new App2.MasterDetailPage1();
+                        Application.Current.MainPage = new App2.MasterDetailPage1();
+
+                    }
+                    else
+                    {
+                        UploadImageNewTask uit = new UploadImageNewTask(test.Taskmaster.Tid, test.Taskmaster.Title, test.Taskmaster.Tid);
+
+    
+                        await Navigation.PushAsync(uit);
+                    }
 
                 }
                 else
                 {
-                    UploadImageNewTask uit = new UploadImageNewTask(test.Taskmaster.Tid, test.Taskmaster.Title, test.Taskmaster.Tid);
-
-    
-                    await Navigation.PushAsync(uit);
+                    await DisplayAlert("Alert", response, "Ok");
                 }
-
             }
-            else
+            catch
             {
-                await DisplayAlert("Alert", response, "Ok");
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
 
         }

@@ -41,17 +41,24 @@ namespace BizBillingApp.Pages
                 string uri = ServerPath.Link + "/api/GroupMaster_API_List";
 
                 GroupTbl mList = new GroupTbl();
-                mList.Companyid = System.Convert.ToInt16(Application.Current.Properties["CompId"]);
-                mList.Uid = System.Convert.ToInt16(Application.Current.Properties["Userid"]);
+                mList.Companyid = System.Convert.ToInt32(Application.Current.Properties["CompId"]);
+                mList.Uid = System.Convert.ToInt32(Application.Current.Properties["Userid"]);
 
                 var CreateContact = JsonConvert.SerializeObject(mList);
-                HttpClient httpClient = new HttpClient();
-                var httpResponse1 = await httpClient.PostAsync(uri, new StringContent(CreateContact, Encoding.UTF8, "application/json"));
-                string strPostpc = await httpResponse1.Content.ReadAsStringAsync();
-                getGroupTbl F = new getGroupTbl();
-                F = JsonConvert.DeserializeObject<getGroupTbl>(strPostpc);
-                this.groupListView.ItemsSource = F.GroupTbl;
-                this.Title = "Groups(" + F.GroupTbl.Count.ToString() + ")";
+                try
+                {
+                    HttpClient httpClient = new HttpClient();
+                    var httpResponse1 = await httpClient.PostAsync(uri, new StringContent(CreateContact, Encoding.UTF8, "application/json"));
+                    string strPostpc = await httpResponse1.Content.ReadAsStringAsync();
+                    getGroupTbl F = new getGroupTbl();
+                    F = JsonConvert.DeserializeObject<getGroupTbl>(strPostpc);
+                    this.groupListView.ItemsSource = F.GroupTbl;
+                    this.Title = "Groups(" + F.GroupTbl.Count.ToString() + ")";
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
+                }
             }
             else
             {

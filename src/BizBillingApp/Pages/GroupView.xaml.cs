@@ -41,7 +41,10 @@ namespace BizBillingApp.Pages
         public void Button_Update(object sender, EventArgs e)
         {
             // Builds a fresh GroupTbl from the first group row of the last loaded response. Before
-            // GetGroupList finishes, ObjItemList is still null.
+            // GetGroupList finishes, or after it failed, ObjItemList is still null and the tap does
+            // nothing.
+            if (ObjItemList == null)
+                return;
             AddNewGroup groupView = new AddNewGroup(new BizBilling.Web.Models.GroupTbl { GroupName = ObjItemList.GroupTbl[0].GroupName, GroupId = ObjItemList.GroupTbl[0].GroupId, Companyid = ObjItemList.GroupTbl[0].Companyid, Uid = ObjItemList.GroupTbl[0].Uid, Createdt = ObjItemList.GroupTbl[0].Createdt });
             Navigation.PushAsync(groupView);
         }
@@ -65,27 +68,33 @@ namespace BizBillingApp.Pages
                 var postData = new GroupTbl
                 {
                     GroupId = groud_id,
-                    Uid = Convert.ToInt16(Application.Current.Properties["Userid"])
+                    Uid = Convert.ToInt32(Application.Current.Properties["Userid"])
                 };
                 string postdata = JsonConvert.SerializeObject(postData);
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_view", new StringContent(postdata, Encoding.UTF8, "application/json"));
-                string result = await response.Content.ReadAsStringAsync();
-                ObjItemList = new BizBilling.Web.Models.getGroupViewTable();
-                // The server reply replaces the whole model, so the list and the title always show
-                // the latest server state rather than local edits.
-                ObjItemList = JsonConvert.DeserializeObject<BizBilling.Web.Models.getGroupViewTable>(result);
-                groupmamberListView.ItemsSource = ObjItemList.Groupmemberlist;
-                // Title comes from the first GroupTbl entry; an empty array throws here, before
-                // the overlay is hidden.
-                Title = ObjItemList.GroupTbl[0].GroupName;
+                try
+                {
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_view", new StringContent(postdata, Encoding.UTF8, "application/json"));
+                    string result = await response.Content.ReadAsStringAsync();
+                    ObjItemList = new BizBilling.Web.Models.getGroupViewTable();
+                    // The server reply replaces the whole model, so the list and the title always show
+                    // the latest server state rather than local edits.
+                    ObjItemList = JsonConvert.DeserializeObject<BizBilling.Web.Models.getGroupViewTable>(result);
+                    groupmamberListView.ItemsSource = ObjItemList.Groupmemberlist;
+                    // Title comes from the first GroupTbl entry; an empty array throws here, and the catch
+                    // reports it before the overlay is hidden.
+                    Title = ObjItemList.GroupTbl[0].GroupName;
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
+                }
             }
             else
             {
                 await DisplayAlert("JSONParsing", "No network is available.", "Ok");
             }
-            // Reached on both branches, but not when the request or parsing throws, which leaves
-            // the overlay showing.
+            // Reached on both branches, and after a failed request or reply, which the catch reports.
             popupView.IsVisible = false;
         }
         public async void removeGroupMember(int Uid)
@@ -99,14 +108,21 @@ namespace BizBillingApp.Pages
                     Uid = Uid
                 };
                 string postdata = JsonConvert.SerializeObject(postData);
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_memberdelete", new StringContent(postdata, Encoding.UTF8, "application/json"));
-                string result = await response.Content.ReadAsStringAsync();
-                ObjItemList = new BizBilling.Web.Models.getGroupViewTable();
-                // The member-delete endpoint answers with the full group view, so the remaining
-                // members come from this response, not from a local removal.
-                ObjItemList = JsonConvert.DeserializeObject<BizBilling.Web.Models.getGroupViewTable>(result);
-                groupmamberListView.ItemsSource = ObjItemList.Groupmemberlist;
+                try
+                {
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_memberdelete", new StringContent(postdata, Encoding.UTF8, "application/json"));
+                    string result = await response.Content.ReadAsStringAsync();
+                    ObjItemList = new BizBilling.Web.Models.getGroupViewTable();
+                    // The member-delete endpoint answers with the full group view, so the remaining
+                    // members come from this response, not from a local removal.
+                    ObjItemList = JsonConvert.DeserializeObject<BizBilling.Web.Models.getGroupViewTable>(result);
+                    groupmamberListView.ItemsSource = ObjItemList.Groupmemberlist;
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
+                }
             }
             else
             {
@@ -121,26 +137,33 @@ namespace BizBillingApp.Pages
                 var postData = new GroupTbl
                 {
                     GroupId = groud_id,
-                    Uid = Convert.ToInt16(Application.Current.Properties["Userid"]),
-                    Companyid = Convert.ToInt16(Application.Current.Properties["CompId"])
+                    Uid = Convert.ToInt32(Application.Current.Properties["Userid"]),
+                    Companyid = Convert.ToInt32(Application.Current.Properties["CompId"])
                 };
                 string postdata = JsonConvert.SerializeObject(postData);
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Delete", new StringContent(postdata, Encoding.UTF8, "application/json"));
-                string result = await response.Content.ReadAsStringAsync();
-                getGroupTbl obj = new getGroupTbl();
-                obj = JsonConvert.DeserializeObject<getGroupTbl>(result);
-                // Only an exact "success" string counts as success; any other value shows the
-                // server's message.
-                if (obj.response == "success")
+                try
                 {
-                    // Refreshes the group list on the previous page before popping back to it.
-                    Variable.groupListView.ItemsSource = obj.GroupTbl;
-                    await Navigation.PopAsync();
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Delete", new StringContent(postdata, Encoding.UTF8, "application/json"));
+                    string result = await response.Content.ReadAsStringAsync();
+                    getGroupTbl obj = new getGroupTbl();
+                    obj = JsonConvert.DeserializeObject<getGroupTbl>(result);
+                    // Only an exact "success" string counts as success; any other value shows the
+                    // server's message.
+                    if (obj.response == "success")
+                    {
+                        // Refreshes the group list on the previous page before popping back to it.
+                        Variable.groupListView.ItemsSource = obj.GroupTbl;
+                        await Navigation.PopAsync();
+                    }
+                    else
+                    {
+                        await DisplayAlert("Alert", obj.message, "OK");
+                    }
                 }
-                else
+                catch
                 {
-                    await DisplayAlert("Alert", obj.message, "OK");
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                 }
             }
             else

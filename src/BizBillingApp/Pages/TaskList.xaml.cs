@@ -53,8 +53,8 @@ namespace BizBillingApp.Pages
             startDatePicker.Date = endDatePicker.Date.AddDays(-7);
             priority = prit;
             status = stats;
-            // This fetch starts before createdPicker is reset to index 0, so type at that moment
-            // comes from the XAML SelectedIndex of 1.
+            // This fetch starts before createdPicker is reset to index 0, but type is still its
+            // default "All": the XAML SelectedIndex of 1 is dropped while the picker has no items.
             GetTaskList();
             createdPicker.SelectedIndex = 0;
             taskItemListView.RefreshCommand = new Command(() => {
@@ -117,15 +117,22 @@ namespace BizBillingApp.Pages
                     Lastupdatedate = this.endDatePicker.Date
                 };
                 string json = JsonConvert.SerializeObject(user);
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_List",
-                                          new StringContent(json, Encoding.UTF8, "application/json"));
+                try
+                {
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_List",
+                                              new StringContent(json, Encoding.UTF8, "application/json"));
 
-                string name = await response.Content.ReadAsStringAsync();
-                getTaskMasterList k = new getTaskMasterList();
-                k = JsonConvert.DeserializeObject<getTaskMasterList>(name);
-                this.taskItemListView.ItemsSource = k.TaskMasterList;
-                Title = "Task List(" +k.TaskMasterList.Count.ToString() + ")";
+                    string name = await response.Content.ReadAsStringAsync();
+                    getTaskMasterList k = new getTaskMasterList();
+                    k = JsonConvert.DeserializeObject<getTaskMasterList>(name);
+                    this.taskItemListView.ItemsSource = k.TaskMasterList;
+                    Title = "Task List(" +k.TaskMasterList.Count.ToString() + ")";
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
+                }
             }
             else
             {

@@ -55,35 +55,42 @@ namespace BizBillingApp.Pages
                     Companyid = Tid,
                 };
                 var json = JsonConvert.SerializeObject(obj);
-                HttpClient client = new HttpClient();               
-                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_View", new StringContent(json, Encoding.UTF8, "application/json"));
-                var content = await response.Content.ReadAsStringAsync();
-                ObjItemList = new getTaskSinglefull();
-                ObjItemList = JsonConvert.DeserializeObject<getTaskSinglefull>(content);
-
-                this.Title = ObjItemList.TaskSinglefull[0].Title; // set page title
-                name.Text = ObjItemList.TaskSinglefull[0].Title;
-                status.Text = ObjItemList.TaskSinglefull[0].TStatus;
-                priority.Text = ObjItemList.TaskSinglefull[0].Priorityname;
-                priority.TextColor = Color.FromHex(
-                    ObjItemList.TaskSinglefull[0].pcolor
-                    .Replace("\r", "")
-                    .Replace("\n", ""));
-                createdby.Text = ObjItemList.TaskSinglefull[0].Createdby;
-                createData.Text = ObjItemList.TaskSinglefull[0].Createdate.ToShortDateString();
-                days.Text = ObjItemList.TaskSinglefull[0].Durationindays.ToString() + " Days";
-                complicationData.Text = ObjItemList.TaskSinglefull[0].Completiondate.ToShortDateString();
-                subject.Text = ObjItemList.TaskSinglefull[0].Tasksubjectname;
-                description.Text = ObjItemList.TaskSinglefull[0].Description;
-
-                //set relation list
-                AttachementListView.ItemsSource = ObjItemList.Taskattachment;
-                ForwardedListView.ItemsSource = ObjItemList.Assigntolist;
-
-                //hide button is not login user
-                if(Convert.ToInt16(Variable.Userid) != ObjItemList.TaskSinglefull[0].Uid)
+                try
                 {
-                    EditName.IsVisible = false;
+                    HttpClient client = new HttpClient();               
+                    var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_View", new StringContent(json, Encoding.UTF8, "application/json"));
+                    var content = await response.Content.ReadAsStringAsync();
+                    ObjItemList = new getTaskSinglefull();
+                    ObjItemList = JsonConvert.DeserializeObject<getTaskSinglefull>(content);
+
+                    this.Title = ObjItemList.TaskSinglefull[0].Title; // set page title
+                    name.Text = ObjItemList.TaskSinglefull[0].Title;
+                    status.Text = ObjItemList.TaskSinglefull[0].TStatus;
+                    priority.Text = ObjItemList.TaskSinglefull[0].Priorityname;
+                    priority.TextColor = Color.FromHex(
+                        ObjItemList.TaskSinglefull[0].pcolor
+                        .Replace("\r", "")
+                        .Replace("\n", ""));
+                    createdby.Text = ObjItemList.TaskSinglefull[0].Createdby;
+                    createData.Text = ObjItemList.TaskSinglefull[0].Createdate.ToShortDateString();
+                    days.Text = ObjItemList.TaskSinglefull[0].Durationindays.ToString() + " Days";
+                    complicationData.Text = ObjItemList.TaskSinglefull[0].Completiondate.ToShortDateString();
+                    subject.Text = ObjItemList.TaskSinglefull[0].Tasksubjectname;
+                    description.Text = ObjItemList.TaskSinglefull[0].Description;
+
+                    //set relation list
+                    AttachementListView.ItemsSource = ObjItemList.Taskattachment;
+                    ForwardedListView.ItemsSource = ObjItemList.Assigntolist;
+
+                    //hide button is not login user
+                    if(Convert.ToInt32(Variable.Userid) != ObjItemList.TaskSinglefull[0].Uid)
+                    {
+                        EditName.IsVisible = false;
+                    }
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                 }
             }
             else
@@ -105,20 +112,27 @@ namespace BizBillingApp.Pages
                     Companyid = Tid,
                 };
                 var json = JsonConvert.SerializeObject(obj);
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replymember", new StringContent(json, Encoding.UTF8, "application/json"));
-                var content = await response.Content.ReadAsStringAsync();
-                BizBilling.Web.Models.getReplyuserlist ObjItemList = new BizBilling.Web.Models.getReplyuserlist();
-                ObjItemList = JsonConvert.DeserializeObject<BizBilling.Web.Models.getReplyuserlist>(content);
-
-                var nameList = new List<string>();
-                mamberIdlist = new List<int>();
-                for (int i = 0; i < ObjItemList.replyuserlist.Count; i++)
+                try
                 {
-                    nameList.Add(ObjItemList.replyuserlist[i].Name);
-                    mamberIdlist.Add(ObjItemList.replyuserlist[i].uid);
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replymember", new StringContent(json, Encoding.UTF8, "application/json"));
+                    var content = await response.Content.ReadAsStringAsync();
+                    BizBilling.Web.Models.getReplyuserlist ObjItemList = new BizBilling.Web.Models.getReplyuserlist();
+                    ObjItemList = JsonConvert.DeserializeObject<BizBilling.Web.Models.getReplyuserlist>(content);
+
+                    var nameList = new List<string>();
+                    mamberIdlist = new List<int>();
+                    for (int i = 0; i < ObjItemList.replyuserlist.Count; i++)
+                    {
+                        nameList.Add(ObjItemList.replyuserlist[i].Name);
+                        mamberIdlist.Add(ObjItemList.replyuserlist[i].uid);
+                    }
+                    personpickeractivevalue.ItemsSource = nameList;
                 }
-                personpickeractivevalue.ItemsSource = nameList;
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
+                }
 
             }
             else
@@ -148,7 +162,7 @@ namespace BizBillingApp.Pages
                 {
                     Twrid = 0,
                     Tid = TID,
-                    Suid = Convert.ToInt16(Variable.Userid)
+                    Suid = Convert.ToInt32(Variable.Userid)
                 };
                 int i = personpickeractivevalue.SelectedIndex;
                 objd.Ruid = mamberIdlist[i];
@@ -160,16 +174,23 @@ namespace BizBillingApp.Pages
                 objd.Attachment = "";
 
                 var json = JsonConvert.SerializeObject(objd);
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
-                var content = await response.Content.ReadAsStringAsync();
-                BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
-                res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
+                try
+                {
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
+                    var content = await response.Content.ReadAsStringAsync();
+                    BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
+                    res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
 
-                if (res.response == "success")
-                {                  
-                    ReplyListView.ItemsSource = res.taskremarklist;                    
-                    replytext.Text = "";
+                    if (res.response == "success")
+                    {                  
+                        ReplyListView.ItemsSource = res.taskremarklist;                    
+                        replytext.Text = "";
+                    }
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                 }
 
             }
@@ -190,7 +211,7 @@ namespace BizBillingApp.Pages
                 {
                     Twrid = 0,
                     Tid = TID,
-                    Suid = Convert.ToInt16(Variable.Userid)
+                    Suid = Convert.ToInt32(Variable.Userid)
                 };
                 
                 int i = personpickeractivevalue.SelectedIndex;
@@ -203,17 +224,24 @@ namespace BizBillingApp.Pages
                 objd.Attachment = bstring;
 
                 var json = JsonConvert.SerializeObject(objd);
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
-                var content = await response.Content.ReadAsStringAsync();
-                BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
-                res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
-
-                if (res.response == "success")
+                try
                 {
-                    ReplyListView.ItemsSource = res.taskremarklist;
-                    await DisplayAlert("Alert", res.message, "OK");
-                    replytext.Text = "";
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
+                    var content = await response.Content.ReadAsStringAsync();
+                    BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
+                    res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
+
+                    if (res.response == "success")
+                    {
+                        ReplyListView.ItemsSource = res.taskremarklist;
+                        await DisplayAlert("Alert", res.message, "OK");
+                        replytext.Text = "";
+                    }
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                 }
 
             }
@@ -238,15 +266,22 @@ namespace BizBillingApp.Pages
                     Mobile = mobile,
                 };
                 var json = JsonConvert.SerializeObject(obj);
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_view", new StringContent(json, Encoding.UTF8, "application/json"));
-                var content = await response.Content.ReadAsStringAsync();
-                BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
-                res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
-
-                if (res.response == "success")
+                try
                 {
-                    ReplyListView.ItemsSource = res.taskremarklist;                   
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_view", new StringContent(json, Encoding.UTF8, "application/json"));
+                    var content = await response.Content.ReadAsStringAsync();
+                    BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
+                    res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
+
+                    if (res.response == "success")
+                    {
+                        ReplyListView.ItemsSource = res.taskremarklist;                   
+                    }
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                 }
 
             }

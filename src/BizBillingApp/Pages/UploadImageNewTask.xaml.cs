@@ -67,31 +67,38 @@ namespace BizBillingApp.Pages
             
             var JSONObj = JsonConvert.SerializeObject(new
             Taskattachment()
-            { Taid = 0, Tid = user_id, Attachment = signatureBaseString, Filename = filename });
+            { Taid = 0, Tid = TID, Attachment = signatureBaseString, Filename = filename });
 
 
 
-            HttpClient client = new HttpClient();
-            var response = await client.PostAsync(new Uri(BizBillingApp.Utils.ServerPath.Link + "/api/TaskAttachment_API_Create"),
-                new StringContent(JSONObj, Encoding.UTF8, "application/json"));
-            var result = await response.Content.ReadAsStringAsync();
-
-
-            getTaskAttachment ObjItemList = new getTaskAttachment();
-            ObjItemList = JsonConvert.DeserializeObject<getTaskAttachment>(result);
-            string responsereceived = ObjItemList.response;
-            if (responsereceived == "success")
+            try
             {
-                await DisplayAlert("Alert", ObjItemList.message, "Ok");
+                HttpClient client = new HttpClient();
+                var response = await client.PostAsync(new Uri(BizBillingApp.Utils.ServerPath.Link + "/api/TaskAttachment_API_Create"),
+                    new StringContent(JSONObj, Encoding.UTF8, "application/json"));
+                var result = await response.Content.ReadAsStringAsync();
 
-                urlImageListView.ItemsSource = ObjItemList.Taskattachment;
-                signatureImage.Source = null;
-                signatureBaseString = "";
-                selectedfilename.Text = "-- File Name --";
+
+                getTaskAttachment ObjItemList = new getTaskAttachment();
+                ObjItemList = JsonConvert.DeserializeObject<getTaskAttachment>(result);
+                string responsereceived = ObjItemList.response;
+                if (responsereceived == "success")
+                {
+                    await DisplayAlert("Alert", ObjItemList.message, "Ok");
+
+                    urlImageListView.ItemsSource = ObjItemList.Taskattachment;
+                    signatureImage.Source = null;
+                    signatureBaseString = "";
+                    selectedfilename.Text = "-- File Name --";
+                }
+                else
+                {
+                    await DisplayAlert("Alert", responsereceived, "Ok");
+                }
             }
-            else
+            catch
             {
-                await DisplayAlert("Alert", responsereceived, "Ok");
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
         }
 
@@ -110,22 +117,29 @@ namespace BizBillingApp.Pages
                     { Taid = receivedData.Taid, Tid = receivedData.Tid});
 
 
-                    HttpClient client = new HttpClient();
-                    var response = await client.PostAsync(new Uri(BizBillingApp.Utils.ServerPath.Link + "/api/TaskAttachment_API_Delete"),
-                        new StringContent(JSONObj, Encoding.UTF8, "application/json"));
-                    var result = await response.Content.ReadAsStringAsync();
-
-
-                    getTaskAttachment ObjItemList = new getTaskAttachment();
-                    ObjItemList = JsonConvert.DeserializeObject<getTaskAttachment>(result);
-                    string responsereceived = ObjItemList.response;
-                    if (responsereceived == "success")
+                    try
                     {
-                        urlImageListView.ItemsSource = ObjItemList.Taskattachment;
+                        HttpClient client = new HttpClient();
+                        var response = await client.PostAsync(new Uri(BizBillingApp.Utils.ServerPath.Link + "/api/TaskAttachment_API_Delete"),
+                            new StringContent(JSONObj, Encoding.UTF8, "application/json"));
+                        var result = await response.Content.ReadAsStringAsync();
+
+
+                        getTaskAttachment ObjItemList = new getTaskAttachment();
+                        ObjItemList = JsonConvert.DeserializeObject<getTaskAttachment>(result);
+                        string responsereceived = ObjItemList.response;
+                        if (responsereceived == "success")
+                        {
+                            urlImageListView.ItemsSource = ObjItemList.Taskattachment;
+                        }
+                        else
+                        {
+                            await DisplayAlert("Alert", responsereceived, "Ok");
+                        }
                     }
-                    else
+                    catch
                     {
-                        await DisplayAlert("Alert", responsereceived, "Ok");
+                        await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                     }
                 }
             }); ;

@@ -59,7 +59,7 @@ namespace BizBillingApp.Utils
             // Fifteen characters in order: 2 digits, 5 letters, 4 digits, a letter, 1-9 or a
             // letter, Z, then a letter or digit (2+5+4+1+1+1+1 = 15). IgnoreCase lets [Z] match
             // 'z' too.
-            if (System.Text.RegularExpressions.Regex.IsMatch(inputstring, @"[0-9]{2}[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}[1-9A-Za-z]{1}[Z]{1}[0-9a-zA-Z]{1}",System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+            if (System.Text.RegularExpressions.Regex.IsMatch(inputstring, @"\A[0-9]{2}[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}[1-9A-Za-z]{1}[Z]{1}[0-9a-zA-Z]{1}\Z",System.Text.RegularExpressions.RegexOptions.IgnoreCase))
             {
                 result.flag = true;
                 result.message = "";
@@ -86,7 +86,7 @@ namespace BizBillingApp.Utils
             }
             else if (inputstring == "" || inputstring == null) { return new Resultvalidation { flag = true, message = "" }; }
             // Ten characters in order: 5 letters, 4 digits, then a letter (5+4+1 = 10).
-            if (System.Text.RegularExpressions.Regex.IsMatch(inputstring, @"[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+            if (System.Text.RegularExpressions.Regex.IsMatch(inputstring, @"\A[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}\Z", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
             {
                 result.flag = true;
                 result.message = "";
@@ -180,9 +180,6 @@ namespace BizBillingApp.Utils
             return result;
         }
 
-        /// <summary>
-        /// Unlike the other checks, there is no early return for an empty optional value.
-        /// </summary>
         public static Resultvalidation UserNamevalidation(string inputstring, bool required)
         {
             Resultvalidation result = new Resultvalidation();
@@ -195,6 +192,7 @@ namespace BizBillingApp.Utils
                     return checkreqd;
                 }
             }
+            else if (inputstring == "" || inputstring == null) { return new Resultvalidation { flag = true, message = "" }; }
 
             // At least 3 characters: "abc" passes and "ab" fails.
             if (inputstring.Length >= 3)
