@@ -23,9 +23,14 @@ namespace App2.Tests
             Session.Post("GroupMaster_API_view", new { GroupId = groupId, Uid = 1 })["Groupmemberlist"].Select(m => (string)m["Name"]).ToArray();
 
         [Fact]
-        public void Groups_ListedWithCount_AndOpenNewAndView()
+        public void Groups_ListedWithCount_AndOpenNewAndView_AlertingWhenServerUnreachable()
         {
-            var phone = GroupList("Crew", "Office");
+            var phone = Session.SignedIn();
+            phone.Run("menu");
+            Assert.Contains("ALERT Alert: Server error. Please try again. [Ok]", Session.Unreachable(phone, "row ListView 3"));
+            Assert.DoesNotContain("Loading...", phone.Run("Ok"));
+
+            phone = GroupList("Crew", "Office");
             string screen = phone.Screen();
             Assert.StartsWith("== GroupList: Groups(2)", screen);
             Assert.Contains("  0: Crew", screen);
@@ -36,7 +41,7 @@ namespace App2.Tests
         }
 
         [Fact]
-        public void AddGroup_RefusesShortName_SavesAndRefreshesList()
+        public void AddGroup_RefusesShortName_SavesAndRefreshesList_AlertingWhenServerUnreachable()
         {
             var phone = GroupList();
             phone.Run("click New Group");
@@ -46,10 +51,20 @@ namespace App2.Tests
             Assert.Empty(ServerGroups());
 
             phone.Run("type CategoryName Pumps");
+            Assert.Contains("ALERT Alert: Server error. Please try again. [Ok]", Session.Unreachable(phone, "click Save"));
+            Assert.StartsWith("== AddNewGroup", phone.Run("Ok"));
             string screen = phone.Run("click Save");
             Assert.StartsWith("== GroupList", screen);
             Assert.Contains("  0: Pumps", screen);
             Assert.Equal(new[] { "Pumps" }, ServerGroups());
+
+            // A user id above 16 bits lists and saves groups too.
+            phone = Session.Open(Session.RememberedSignIn(40000));
+            phone.Run("menu");
+            phone.Run("row ListView 3");
+            phone.Run("click New Group");
+            phone.Run("type CategoryName Valves");
+            Assert.Contains("  0: Valves", phone.Run("click Save"));
         }
 
         [Fact]
@@ -65,11 +80,15 @@ namespace App2.Tests
         }
 
         [Fact]
-        public void ViewGroup_ListsMembers_RemovesOneOnYes_AndDeletesGroup()
+        public void ViewGroup_ListsMembers_RemovesOneOnYes_AndDeletesGroup_AlertingWhenServerUnreachable()
         {
             var phone = GroupList("Crew");
             Session.Post("GroupMaster_API_Assignto_create", new { GroupId = 1, Uid = 2 });
             Session.Post("GroupMaster_API_Assignto_create", new { GroupId = 1, Uid = 3 });
+            Assert.Contains("ALERT Alert: Server error. Please try again. [Ok]", Session.Unreachable(phone, "row groupListView 0"));
+            phone.Run("Ok");
+            Assert.StartsWith("== GroupView", phone.Run("click Update Name"));
+            phone.Run("up");
             string screen = phone.Run("row groupListView 0");
             Assert.Contains("  0: Ben Joseph | Acme Traders", screen);
             Assert.Contains("  1: Chitra Nair | Blue River Works", screen);
@@ -89,10 +108,13 @@ namespace App2.Tests
         }
 
         [Fact]
-        public void AddMembers_RefusesNobody_AddsCheckedOnes_AndRefreshesGroup()
+        public void AddMembers_RefusesNobody_AddsCheckedOnes_AndRefreshesGroup_AlertingWhenServerUnreachable()
         {
             var phone = GroupList("Crew");
             phone.Run("row groupListView 0");
+            Assert.Contains("ALERT Alert: Server error. Please try again. [Ok]", Session.Unreachable(phone, "click Add Member"));
+            phone.Run("Ok");
+            phone.Run("up");
             phone.Run("click Add Member");
             Assert.Contains("ALERT Alert: Please select atleast one person! [Ok]", phone.Run("click Submit"));
             phone.Run("Ok");

@@ -33,7 +33,7 @@ namespace App2.Tests
         }
 
         [Fact]
-        public void NewTask_FromMasterLists_SavesTask_AndOpensAttachmentPage()
+        public void NewTask_FromMasterLists_SavesTask_AndOpensAttachmentPage_AlertingWhenServerUnreachable()
         {
             var phone = NewTaskPage();
             string screen = phone.Screen();
@@ -43,6 +43,8 @@ namespace App2.Tests
             phone.Run("type description The pump leaks");
             phone.Run("pick subjectpickeractivevalue Support");
             phone.Run("pick daypickeractivevalue 5");
+            Assert.Contains("ALERT Alert: Server error. Please try again. [Ok]", Session.Unreachable(phone, "click Save"));
+            Assert.StartsWith("== AddNewTask", phone.Run("Ok"));
 
             screen = phone.Run("click Save");
             Assert.StartsWith("== UploadImageNewTask: File Attachment", screen);
@@ -51,6 +53,14 @@ namespace App2.Tests
             Assert.Equal("Support", (string)task["Tasksubjectname"]);
             Assert.Equal("Routine", (string)task["Priorityname"]);
             Assert.Equal(5, (int)task["Durationindays"]);
+
+            // A user id above 16 bits reaches the server, which knows no such user and refuses it.
+            phone = Session.Open(Session.RememberedSignIn(40000));
+            phone.Run("click NEW TASK");
+            phone.Run("type entertasktitle Fix pump");
+            phone.Run("type description The pump leaks");
+            phone.Run("pick subjectpickeractivevalue Support");
+            Assert.Contains("ALERT Alert: failed [Ok]", phone.Run("click Save"));
         }
 
         [Fact]
@@ -114,9 +124,12 @@ namespace App2.Tests
         }
 
         [Fact]
-        public void Assign_ListsPeopleByTab_ForwardsCheckedOnes_AndReturnsHome()
+        public void Assign_ListsPeopleByTab_ForwardsCheckedOnes_AndReturnsHome_AlertingWhenServerUnreachable()
         {
             var phone = AttachmentPage();
+            Assert.Contains("ALERT Alert: Server error. Please try again. [Ok]", Session.Unreachable(phone, "click Next"));
+            phone.Run("Ok");
+            phone.Run("up");
             string screen = phone.Run("click Next");
             Assert.Contains("designationpickeractive picker: Manager | Engineer | Accountant", screen);
             Assert.Contains("oPlease select atleast one person!", phone.Run("click Submit"));
@@ -130,6 +143,8 @@ namespace App2.Tests
             Assert.Contains("  1: [ ] | Dev Mehta | Blue River Works", screen);
             phone.Run("check companyListView 1");
             phone.Run("type remark please fix");
+            Assert.Contains("ALERT Alert: Server error. Please try again. [Ok]", Session.Unreachable(phone, "click Submit"));
+            Assert.StartsWith("== AssignMaster", phone.Run("Ok"));
 
             Assert.Contains("ALERT Alert: Task assigned [Ok/Assign More]", phone.Run("click Submit"));
             Assert.StartsWith("== HomePage: Dashboard", phone.Run("Ok"));

@@ -65,43 +65,50 @@ namespace XF_Login.Pages
         {
             var model2 = new Loginuser()
             {
-                Uid = Convert.ToInt16(BizBillingApp.Utils.Variable.LRid),
+                Uid = Convert.ToInt32(BizBillingApp.Utils.Variable.LRid),
                 Companyid = BizBillingApp.Utils.Variable.CompId,
 
             };
             var stringPayload = JsonConvert.SerializeObject(model2);
-            var httpClient = new HttpClient();
-            var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_master", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
-
-            var response = await httpResponse.Content.ReadAsStringAsync();
-            var ObjItemList = new getDesgnationList();
-            ObjItemList = JsonConvert.DeserializeObject<getDesgnationList>(response);
-            var status = ObjItemList.response;
-            if (status == "success")
+            try
             {
-                desgIdList = new List<int>();
-                desgNameList = new List<string>();
-                companyIdList = new List<int>();
-                companyNameList = new List<string>();
+                var httpClient = new HttpClient();
+                var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_master", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
 
-                for (int i = 0; i < ObjItemList.Compnanylist.Count; i++)
+                var response = await httpResponse.Content.ReadAsStringAsync();
+                var ObjItemList = new getDesgnationList();
+                ObjItemList = JsonConvert.DeserializeObject<getDesgnationList>(response);
+                var status = ObjItemList.response;
+                if (status == "success")
                 {
-                    companyIdList.Add(ObjItemList.Compnanylist[i].Companyid);
-                    companyNameList.Add(ObjItemList.Compnanylist[i].Companyname);
-                }
+                    desgIdList = new List<int>();
+                    desgNameList = new List<string>();
+                    companyIdList = new List<int>();
+                    companyNameList = new List<string>();
 
-                for (int i = 0; i < ObjItemList.DesignationList.Count; i++)
-                {
-                    desgIdList.Add(ObjItemList.DesignationList[i].Designationid);
-                    desgNameList.Add(ObjItemList.DesignationList[i].Designationname);
+                    for (int i = 0; i < ObjItemList.Compnanylist.Count; i++)
+                    {
+                        companyIdList.Add(ObjItemList.Compnanylist[i].Companyid);
+                        companyNameList.Add(ObjItemList.Compnanylist[i].Companyname);
+                    }
+
+                    for (int i = 0; i < ObjItemList.DesignationList.Count; i++)
+                    {
+                        desgIdList.Add(ObjItemList.DesignationList[i].Designationid);
+                        desgNameList.Add(ObjItemList.DesignationList[i].Designationname);
+                    }
+                    companypickeractive.ItemsSource = companyNameList;
+                    designationpickeractive.ItemsSource = desgNameList;
                 }
-                companypickeractive.ItemsSource = companyNameList;
-                designationpickeractive.ItemsSource = desgNameList;
+                else
+                {
+                    await DisplayAlert("Alert", status, "Ok");
+                    return;
+                }
             }
-            else
+            catch
             {
-                await DisplayAlert("Alert", status, "Ok");
-                return;
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
 
         }
@@ -111,7 +118,7 @@ namespace XF_Login.Pages
 
             var model1 = new Loginuser()
             {
-                Uid = Convert.ToInt16(BizBillingApp.Utils.Variable.LRid),
+                Uid = Convert.ToInt32(BizBillingApp.Utils.Variable.LRid),
             };
 
             var index = designationpickeractive.SelectedIndex;
@@ -120,21 +127,28 @@ namespace XF_Login.Pages
             model1.Name = "designation";
 
             var stringPayload = JsonConvert.SerializeObject(model1);
-            var httpClient = new HttpClient();
-            var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
+            try
+            {
+                var httpClient = new HttpClient();
+                var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
 
-            var response = await httpResponse.Content.ReadAsStringAsync();
-            ObjItemList = new getAssigntolist();
-            ObjItemList = JsonConvert.DeserializeObject<getAssigntolist>(response);
-            var status = ObjItemList.response;
-            if (status == "success")
-            {
-                designationListView.ItemsSource = ObjItemList.Assigntolist;
+                var response = await httpResponse.Content.ReadAsStringAsync();
+                ObjItemList = new getAssigntolist();
+                ObjItemList = JsonConvert.DeserializeObject<getAssigntolist>(response);
+                var status = ObjItemList.response;
+                if (status == "success")
+                {
+                    designationListView.ItemsSource = ObjItemList.Assigntolist;
+                }
+                else
+                {
+                    await DisplayAlert("Alert", status, "Ok");
+                    return;
+                }
             }
-            else
+            catch
             {
-                await DisplayAlert("Alert", status, "Ok");
-                return;
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
 
         }
@@ -144,7 +158,7 @@ namespace XF_Login.Pages
 
             var model2 = new Loginuser()
             {
-                Uid = Convert.ToInt16(BizBillingApp.Utils.Variable.LRid),
+                Uid = Convert.ToInt32(BizBillingApp.Utils.Variable.LRid),
             };
 
             var index = companypickeractive.SelectedIndex;
@@ -153,21 +167,28 @@ namespace XF_Login.Pages
             model2.Name = "Company";
 
             var stringPayload = JsonConvert.SerializeObject(model2);
-            var httpClient = new HttpClient();
-            var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
+            try
+            {
+                var httpClient = new HttpClient();
+                var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_member", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
 
-            var response = await httpResponse.Content.ReadAsStringAsync();
-            ObjItemListCompany = new getAssigntolist();
-            ObjItemListCompany = JsonConvert.DeserializeObject<getAssigntolist>(response);
-            var status = ObjItemListCompany.response;
-            if (status == "success")
-            {
-                companyListView.ItemsSource = ObjItemListCompany.Assigntolist;
+                var response = await httpResponse.Content.ReadAsStringAsync();
+                ObjItemListCompany = new getAssigntolist();
+                ObjItemListCompany = JsonConvert.DeserializeObject<getAssigntolist>(response);
+                var status = ObjItemListCompany.response;
+                if (status == "success")
+                {
+                    companyListView.ItemsSource = ObjItemListCompany.Assigntolist;
+                }
+                else
+                {
+                    await DisplayAlert("Alert", status, "Ok");
+                    return;
+                }
             }
-            else
+            catch
             {
-                await DisplayAlert("Alert", status, "Ok");
-                return;
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
 
         }
@@ -223,8 +244,20 @@ namespace XF_Login.Pages
 					}
 				}
 			}
-			foreach (var member in members)
-				await submitAssigment(member);
+			if (af == 0)
+			{
+				await DisplayAlert("Alert", "Please select atleast one person!", "Ok");
+				return;
+			}
+			try
+			{
+				foreach (var member in members)
+					await submitAssigment(member);
+			}
+			catch
+			{
+				await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
+			}
         }
 
         void ExitBtn(object sender, EventArgs e)
@@ -249,7 +282,8 @@ namespace XF_Login.Pages
 			{
 				if (await DisplayAlert("Alert", ObjItemList4.message, "Ok", "Add More"))
 				{
-					BizBillingApp.Utils.Variable.groupmemberListView.ItemsSource = ObjItemList4.Groupmemberlist;
+					if (status == "success")
+						BizBillingApp.Utils.Variable.groupmemberListView.ItemsSource = ObjItemList4.Groupmemberlist;
 					await Navigation.PopAsync();
 				}
 			}

@@ -99,147 +99,175 @@ namespace XF_Login.Pages
         {
             var helper = new Loginuser()
             {
-                Uid = Convert.ToInt16(Variable.LRid),
+                Uid = Convert.ToInt32(Variable.LRid),
                 Companyid = Variable.CompId
             };
 
-            var client = new HttpClient();
-            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_master");
-
-            var jsonObj = JsonConvert.SerializeObject(helper);
-
-            var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
-
-            string responseJson = await response.Content.ReadAsStringAsync();
-
-            var systemcallback = new getDesgnationList();
-            systemcallback = JsonConvert.DeserializeObject<getDesgnationList>(responseJson);
-            string success = systemcallback.response;
-            if (success == "success")
+            try
             {
+                var client = new HttpClient();
+                var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_master");
+
+                var jsonObj = JsonConvert.SerializeObject(helper);
+
+                var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
+
+                string responseJson = await response.Content.ReadAsStringAsync();
+
+                var systemcallback = new getDesgnationList();
+                systemcallback = JsonConvert.DeserializeObject<getDesgnationList>(responseJson);
+                string success = systemcallback.response;
+                if (success == "success")
+                {
 
                 
-                desgIdList = new List<int>();
-                desgNameList = new List<string>();
-                companyIdList = new List<int>();
-                companyNameList = new List<string>();
-                groupIdList = new List<int>();
-                groupNameList = new List<string>();
+                    desgIdList = new List<int>();
+                    desgNameList = new List<string>();
+                    companyIdList = new List<int>();
+                    companyNameList = new List<string>();
+                    groupIdList = new List<int>();
+                    groupNameList = new List<string>();
 
-                for (int i = 0; i < systemcallback.Compnanylist.Count; i++)
-                {
-                    companyIdList.Add(systemcallback.Compnanylist[i].Companyid);
-                    companyNameList.Add(systemcallback.Compnanylist[i].Companyname);
+                    for (int i = 0; i < systemcallback.Compnanylist.Count; i++)
+                    {
+                        companyIdList.Add(systemcallback.Compnanylist[i].Companyid);
+                        companyNameList.Add(systemcallback.Compnanylist[i].Companyname);
+                    }
+                    for (int i = 0; i < systemcallback.DesignationList.Count; i++)
+                    {
+
+                        desgIdList.Add(systemcallback.DesignationList[i].Designationid);
+                        desgNameList.Add(systemcallback.DesignationList[i].Designationname);
+                    }
+                    for (int i = 0; i < systemcallback.Grouplist.Count; i++)
+                    {
+
+                        groupIdList.Add(systemcallback.Grouplist[i].GroupId);
+                        groupNameList.Add(systemcallback.Grouplist[i].GroupName);
+                    }
+                    companypickeractive.ItemsSource = companyNameList;
+                    designationpickeractive.ItemsSource = desgNameList;
+                    grouppickeractive.ItemsSource = groupNameList;
+
+
+
                 }
-                for (int i = 0; i < systemcallback.DesignationList.Count; i++)
+                else
                 {
-
-                    desgIdList.Add(systemcallback.DesignationList[i].Designationid);
-                    desgNameList.Add(systemcallback.DesignationList[i].Designationname);
+                    await DisplayAlert("Alert", success, "Ok");
                 }
-                for (int i = 0; i < systemcallback.Grouplist.Count; i++)
-                {
-
-                    groupIdList.Add(systemcallback.Grouplist[i].GroupId);
-                    groupNameList.Add(systemcallback.Grouplist[i].GroupName);
-                }
-                companypickeractive.ItemsSource = companyNameList;
-                designationpickeractive.ItemsSource = desgNameList;
-                grouppickeractive.ItemsSource = groupNameList;
-
-
-
             }
-            else
+            catch
             {
-                await DisplayAlert("Alert", success, "Ok");
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
         }
         async void getDesignation()
         {
             var helper = new Loginuser();
 
-            helper.Uid = Convert.ToInt16(Variable.LRid);
+            helper.Uid = Convert.ToInt32(Variable.LRid);
             int va = designationpickeractive.SelectedIndex;
 
             helper.Companyid = desgIdList[va];
             helper.Name = "designation";
-            var client = new HttpClient();
-            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_member");
-
-            var jsonObj = JsonConvert.SerializeObject(helper);
-
-            var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
-
-            string responseJson = await response.Content.ReadAsStringAsync();
-            ObjItemList = new getAssigntolist();
-            ObjItemList = JsonConvert.DeserializeObject<getAssigntolist>(responseJson);
-            string success = ObjItemList.response;
-            if (success == "success")
+            try
             {
-                designationListView.ItemsSource = ObjItemList.Assigntolist;
+                var client = new HttpClient();
+                var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_member");
+
+                var jsonObj = JsonConvert.SerializeObject(helper);
+
+                var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
+
+                string responseJson = await response.Content.ReadAsStringAsync();
+                ObjItemList = new getAssigntolist();
+                ObjItemList = JsonConvert.DeserializeObject<getAssigntolist>(responseJson);
+                string success = ObjItemList.response;
+                if (success == "success")
+                {
+                    designationListView.ItemsSource = ObjItemList.Assigntolist;
+                }
+                else
+                {
+                    await DisplayAlert("Alert", success, "Ok");
+                }
             }
-            else
+            catch
             {
-                await DisplayAlert("Alert", success, "Ok");
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
         }
         async void getCompany()
         {
             var helper = new Loginuser();
 
-            helper.Uid = Convert.ToInt16(Variable.LRid);
+            helper.Uid = Convert.ToInt32(Variable.LRid);
             int va = companypickeractive.SelectedIndex;
 
             helper.Companyid = companyIdList[va];
             helper.Name = "Company";
-            var client = new HttpClient();
-            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_member");
-
-            var jsonObj = JsonConvert.SerializeObject(helper);
-
-            var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
-
-            string responseJson = await response.Content.ReadAsStringAsync();
-            ObjItemListCompany = new getAssigntolist();
-            ObjItemListCompany = JsonConvert.DeserializeObject<getAssigntolist>(responseJson);
-            string success = ObjItemListCompany.response;
-            if (success == "success")
+            try
             {
-                companyListView.ItemsSource = ObjItemListCompany.Assigntolist;
+                var client = new HttpClient();
+                var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_member");
+
+                var jsonObj = JsonConvert.SerializeObject(helper);
+
+                var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
+
+                string responseJson = await response.Content.ReadAsStringAsync();
+                ObjItemListCompany = new getAssigntolist();
+                ObjItemListCompany = JsonConvert.DeserializeObject<getAssigntolist>(responseJson);
+                string success = ObjItemListCompany.response;
+                if (success == "success")
+                {
+                    companyListView.ItemsSource = ObjItemListCompany.Assigntolist;
+                }
+                else
+                {
+                    await DisplayAlert("Alert", success, "Ok");
+                }
             }
-            else
+            catch
             {
-                await DisplayAlert("Alert", success, "Ok");
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
         }
         async void getGroupMember()
         {
             var helper = new Loginuser();
 
-            helper.Uid = Convert.ToInt16(Variable.LRid);
+            helper.Uid = Convert.ToInt32(Variable.LRid);
             int va = grouppickeractive.SelectedIndex;
 
             helper.Companyid = groupIdList[va];
             helper.Name = "Group";
-            var client = new HttpClient();
-            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_member");
-
-            var jsonObj = JsonConvert.SerializeObject(helper);
-
-            var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
-
-            string responseJson = await response.Content.ReadAsStringAsync();
-            ObjItemListGroup = new getAssigntolist();
-            ObjItemListGroup = JsonConvert.DeserializeObject<getAssigntolist>(responseJson);
-            string success = ObjItemListGroup.response;
-            if (success == "success")
+            try
             {
-                groupListView.ItemsSource = ObjItemListGroup.Assigntolist;
+                var client = new HttpClient();
+                var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_member");
+
+                var jsonObj = JsonConvert.SerializeObject(helper);
+
+                var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
+
+                string responseJson = await response.Content.ReadAsStringAsync();
+                ObjItemListGroup = new getAssigntolist();
+                ObjItemListGroup = JsonConvert.DeserializeObject<getAssigntolist>(responseJson);
+                string success = ObjItemListGroup.response;
+                if (success == "success")
+                {
+                    groupListView.ItemsSource = ObjItemListGroup.Assigntolist;
+                }
+                else
+                {
+                    await DisplayAlert("Alert", success, "Ok");
+                }
             }
-            else
+            catch
             {
-                await DisplayAlert("Alert", success, "Ok");
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
         }
 
@@ -270,7 +298,7 @@ namespace XF_Login.Pages
                         var helper = new Taskforword();
                         helper.Twfid = 0;
                         helper.Tid = TID;
-                        helper.Cuid = Convert.ToInt16(Variable.Userid);
+                        helper.Cuid = Convert.ToInt32(Variable.Userid);
                         helper.Fuid = ObjItemListCompany.Assigntolist[i].Uid;
                         helper.Remark = remark.Text;
                         af++;
@@ -291,7 +319,7 @@ namespace XF_Login.Pages
                         var helper = new Taskforword();
                         helper.Twfid = 0;
                         helper.Tid = TID;
-                        helper.Cuid = Convert.ToInt16(Variable.Userid);
+                        helper.Cuid = Convert.ToInt32(Variable.Userid);
                         helper.Fuid = ObjItemList.Assigntolist[i].Uid;
                         helper.Remark = remark.Text;
                         af++;
@@ -312,7 +340,7 @@ namespace XF_Login.Pages
                         var helper = new Taskforword();
                         helper.Twfid = 0;
                         helper.Tid = TID;
-                        helper.Cuid = Convert.ToInt16(Variable.Userid);
+                        helper.Cuid = Convert.ToInt32(Variable.Userid);
                         helper.Fuid = ObjItemListGroup.Assigntolist[i].Uid;
                         helper.Remark = remark.Text;
                         af++;
@@ -320,7 +348,10 @@ namespace XF_Login.Pages
                     }
                 }
             }
-            
+            if (af == 0)
+            {
+                await DisplayAlert("Alert", "Please select atleast one person!", "Ok");
+            }
         }
         void ExitBtn(System.Object sender, System.EventArgs e)
         {
@@ -328,34 +359,41 @@ namespace XF_Login.Pages
         }
         async void submitAssigment(Taskforword a)
         {
-            var client = new HttpClient();
-            var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_create");
-
-            var jsonObj = JsonConvert.SerializeObject(a);
-
-            var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
-
-            string responseJson = await response.Content.ReadAsStringAsync();
-
-            ObjItemList1 = new getTaskflowmaster();
-            ObjItemList1 = JsonConvert.DeserializeObject<getTaskflowmaster>(responseJson);
-            var y = ObjItemList1.response;
-
-            bf++;
-            if (af ==bf)
+            try
             {
-                 var action = await DisplayAlert("Alert", ObjItemList1.message, "Ok", "Assign More");
-                if (action)
+                var client = new HttpClient();
+                var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_create");
+
+                var jsonObj = JsonConvert.SerializeObject(a);
+
+                var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
+
+                string responseJson = await response.Content.ReadAsStringAsync();
+
+                ObjItemList1 = new getTaskflowmaster();
+                ObjItemList1 = JsonConvert.DeserializeObject<getTaskflowmaster>(responseJson);
+                var y = ObjItemList1.response;
+
+                bf++;
+                if (af ==bf)
                 {
-                    if (isHome)
+                     var action = await DisplayAlert("Alert", ObjItemList1.message, "Ok", "Assign More");
+                    if (action)
                     {
-                        Application.Current.MainPage = new MasterDetailPage1();
-                    }
-                    else
-                    {
-                        await Navigation.PopAsync();
+                        if (isHome)
+                        {
+                            Application.Current.MainPage = new MasterDetailPage1();
+                        }
+                        else
+                        {
+                            await Navigation.PopAsync();
+                        }
                     }
                 }
+            }
+            catch
+            {
+                await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
             }
         }
     }

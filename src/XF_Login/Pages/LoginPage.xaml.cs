@@ -33,23 +33,30 @@ namespace XF_Login.Pages
             }
             if (NetworkCheck.IsInternet())
             {
-                var json = Newtonsoft.Json.JsonConvert.SerializeObject(new Loginuser { Ssoid = userid.Text, Password = password.Text });
-                HttpClient client = new HttpClient();
-                var response = await client.PostAsync(ServerPath.Link + "/api/Login_API", new StringContent(json, Encoding.UTF8, "application/json"));
-                var jsonres = await response.Content.ReadAsStringAsync();
-                GetLoginMaster login = Newtonsoft.Json.JsonConvert.DeserializeObject<GetLoginMaster>(jsonres);
-                if (login.response == "success")
+                try
                 {
-                    Application.Current.Properties["Login"] = "success";
-                    Application.Current.Properties["Userid"] = login.userlogin[0].Uid;
-                    Application.Current.Properties["CompId"] = login.userlogin[0].Companyid;
-                    Application.Current.Properties["CompName"] = login.userlogin[0].Companyname;
-                    Application.Current.Properties["Name"] = login.userlogin[0].Name;
-                    Application.Current.MainPage = new RolePage(login.userlogin[0].Uid);
+                    var json = Newtonsoft.Json.JsonConvert.SerializeObject(new Loginuser { Ssoid = userid.Text, Password = password.Text });
+                    HttpClient client = new HttpClient();
+                    var response = await client.PostAsync(ServerPath.Link + "/api/Login_API", new StringContent(json, Encoding.UTF8, "application/json"));
+                    var jsonres = await response.Content.ReadAsStringAsync();
+                    GetLoginMaster login = Newtonsoft.Json.JsonConvert.DeserializeObject<GetLoginMaster>(jsonres);
+                    if (login.response == "success")
+                    {
+                        Application.Current.Properties["Login"] = "success";
+                        Application.Current.Properties["Userid"] = login.userlogin[0].Uid;
+                        Application.Current.Properties["CompId"] = login.userlogin[0].Companyid;
+                        Application.Current.Properties["CompName"] = login.userlogin[0].Companyname;
+                        Application.Current.Properties["Name"] = login.userlogin[0].Name;
+                        Application.Current.MainPage = new RolePage(login.userlogin[0].Uid);
+                    }
+                    else
+                    {
+                        await DisplayAlert("Alert", login.message, "OK");
+                    }
                 }
-                else
+                catch
                 {
-                    await DisplayAlert("Alert", login.message, "OK");
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                 }
             }
             else

@@ -24,7 +24,7 @@ namespace XF_Login.Pages
         List<string> roleNameList = new List<string>();
         /// <summary>
         /// The list fetch is started here without being awaited, so the page can appear with an
-        /// empty picker and the Submit button active before the roles arrive.
+        /// empty picker before the roles arrive; Submit refuses until a role is chosen.
         /// </summary>
         public RolePage(int userId)
         {
@@ -43,39 +43,47 @@ namespace XF_Login.Pages
                 };
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(loginuser);
 
-                HttpClient client = new HttpClient();
-
-                var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Login_Role_API",
-                                                new StringContent(json, Encoding.UTF8, "application/json"));
-
-
-                var jsonres1 = await response.Content.ReadAsStringAsync();
-                getUserloginrole Loginrolelist = new getUserloginrole();
-                Loginrolelist = Newtonsoft.Json.JsonConvert.DeserializeObject<getUserloginrole>(jsonres1);
-
-
-                roleIdList = new List<int>();
-                roleNameList = new List<string>();
-                roleIdList.Clear();
-                roleNameList.Clear();
-                // A response without a userloginrole array leaves the list null, and Count then
-                // throws. Every user role is copied in the order the service returned it.
-                for (int i = 0; i < Loginrolelist.userloginrole.Count; i++)
+                try
                 {
+                    HttpClient client = new HttpClient();
 
-                    roleIdList.Add(Loginrolelist.userloginrole[i].Lrid);
-                    roleNameList.Add(Loginrolelist.userloginrole[i].rolename);
+                    var response = await client.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Login_Role_API",
+                                                    new StringContent(json, Encoding.UTF8, "application/json"));
 
 
+                    var jsonres1 = await response.Content.ReadAsStringAsync();
+                    getUserloginrole Loginrolelist = new getUserloginrole();
+                    Loginrolelist = Newtonsoft.Json.JsonConvert.DeserializeObject<getUserloginrole>(jsonres1);
+
+
+                    roleIdList = new List<int>();
+                    roleNameList = new List<string>();
+                    roleIdList.Clear();
+                    roleNameList.Clear();
+                    // A response without a userloginrole array leaves the list null, and Count then
+                    // throws into the catch below. Every user role is copied in the order the service
+                    // returned it.
+                    for (int i = 0; i < Loginrolelist.userloginrole.Count; i++)
+                    {
+
+                        roleIdList.Add(Loginrolelist.userloginrole[i].Lrid);
+                        roleNameList.Add(Loginrolelist.userloginrole[i].rolename);
+
+
+                    }
+
+
+                    rolepickeractivevalue.ItemsSource = roleNameList;
+                    if (roleNameList.Count > 0)
+                    {
+                        // Setting index 0 raises SelectedIndexChanged, which sets role_id and
+                        // role_name. Without it, Submit would refuse until a role is picked.
+                        rolepickeractivevalue.SelectedIndex = 0;
+                    }
                 }
-
-
-                rolepickeractivevalue.ItemsSource = roleNameList;
-                if (roleNameList.Count > 0)
+                catch
                 {
-                    // Setting index 0 raises SelectedIndexChanged, which sets role_id and
-                    // role_name. Without it, Submit would store the defaults 0 and null.
-                    rolepickeractivevalue.SelectedIndex = 0;
+                    await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                 }
             }
             else
@@ -101,8 +109,12 @@ namespace XF_Login.Pages
 
 
             // These values stay in Application.Current.Properties for the session, and the main
-            // menu reads its role from them. If Submit is pressed before any role is chosen, 0 and
-            // null are stored.
+            // menu reads its role from them, so Submit is refused before any role is chosen.
+            if (rolepickeractivevalue.SelectedItem == null)
+            {
+                await DisplayAlert("Alert", "Please Select Role", "OK");
+                return;
+            }
             Application.Current.Properties["RoleId"] = role_id;
             Application.Current.Properties["RoleName"] = role_name;
  
