@@ -11,7 +11,7 @@ namespace App2.Pages
         private Label totaltaskt, totaltaskHigh, totaltaskNormal, totaltaskLow;
         private Label totalprocesst, processingtaskHigh, processingtaskNormal, processingtaskLow;
         private Label totalcomplatedt, compltedtaskHigh, compltedtaskNormal, compltedtaskLow;
-        private Label taskpanddingt, penddingHigh, penddingNormal, penddingLow, r;
+        private Label taskpanddingt, penddingHigh, penddingNormal, penddingLow, pendingCaption;
         private StackLayout totaltasklayout, processinglayout, completedlayout, penddinlayout, MainLayout;
         private Button newtask;
         private SfCircularProgressBar Sfpbar;
@@ -19,8 +19,8 @@ namespace App2.Pages
         private string data, createdtype;
 
         /// <summary>
-        /// Builds the dashboard in code; pending caption label is swapped for field r after
-        /// creation.
+        /// Builds the dashboard in code; the pending card's caption label is swapped for
+        /// pendingCaption after creation.
         /// </summary>
         private void InitializeComponent()
         {
@@ -234,7 +234,7 @@ namespace App2.Pages
                 CreatePriorityRow(routineColor, "Routine", compltedtaskLow, OnCompletedLowClick));
             summaries.Children.Add(completedlayout);
 
-            r = new Label
+            pendingCaption = new Label
             {
                 Text = "TASK PENDING",
                 TextColor = importantColor,
@@ -243,7 +243,7 @@ namespace App2.Pages
             };
             var pendingCard = CreateSummaryCard(3, Color.FromHex("#C75C10"), "total_item_icon.png", taskpanddingt, "TASK PENDING", importantColor, OnPendding);
             var pendingTexts = (StackLayout)((StackLayout)pendingCard.Content).Children[1];
-            pendingTexts.Children[1] = r;
+            pendingTexts.Children[1] = pendingCaption;
             summaries.Children.Add(pendingCard);
             penddinlayout = CreatePriorityList(
                 CreatePriorityRow(veryImportantColor, "Very Important", penddingHigh, OnPenddingHightClick),
