@@ -16,9 +16,9 @@ namespace App2.Pages
 
         private String userdata;
 
-        private BizBilling.Web.Models.getDashboard ObjTaxList;
+        private BizBilling.Web.Models.getDashboard dashboardData;
 
-        BizBillingApp.Model.Loginuser b = new BizBillingApp.Model.Loginuser();
+        BizBillingApp.Model.Loginuser dashboardRequest = new BizBillingApp.Model.Loginuser();
 
         private DateTime currentDataTime = DateTime.Now;
 
@@ -34,10 +34,10 @@ namespace App2.Pages
                     BizBillingApp.Utils.Variable.Userid = System.Convert.ToString(Application.Current.Properties["Userid"]);
                     BizBillingApp.Utils.Variable.LRid = System.Convert.ToString(Application.Current.Properties["RoleId"]);
                     BizBillingApp.Utils.Variable.LRName = System.Convert.ToString(Application.Current.Properties["RoleName"]);
-                    b.Companyid = System.Convert.ToInt32(Application.Current.Properties["CompId"]);
-                    b.Uid = System.Convert.ToInt32(Application.Current.Properties["Userid"]);
-                    b.Name = "This Week";
-                    b.Ssoid = "All";
+                    dashboardRequest.Companyid = System.Convert.ToInt32(Application.Current.Properties["CompId"]);
+                    dashboardRequest.Uid = System.Convert.ToInt32(Application.Current.Properties["Userid"]);
+                    dashboardRequest.Name = "This Week";
+                    dashboardRequest.Ssoid = "All";
 
                 }
                 try
@@ -93,8 +93,8 @@ namespace App2.Pages
                 data = "One Month";
             }
 
-            b.Name = System.Convert.ToString(dataPicker.SelectedItem);
-            b.Ssoid = System.Convert.ToString(createdPicker.SelectedItem);
+            dashboardRequest.Name = System.Convert.ToString(dataPicker.SelectedItem);
+            dashboardRequest.Ssoid = System.Convert.ToString(createdPicker.SelectedItem);
 
             GetDashboard();
 
@@ -108,8 +108,8 @@ namespace App2.Pages
         {
 
             createdtype = System.Convert.ToString(createdPicker.SelectedItem);
-            b.Name = System.Convert.ToString(dataPicker.SelectedItem);
-            b.Ssoid = System.Convert.ToString(createdPicker.SelectedItem);
+            dashboardRequest.Name = System.Convert.ToString(dataPicker.SelectedItem);
+            dashboardRequest.Ssoid = System.Convert.ToString(createdPicker.SelectedItem);
 
             GetDashboard();
 
@@ -208,7 +208,7 @@ namespace App2.Pages
                 await DisplayAlert("JSONParsing", "No network is available.", "Ok");
             }
 
-            await Navigation.PushAsync(new BizBillingApp.Pages.NotificationList(ObjTaxList));
+            await Navigation.PushAsync(new BizBillingApp.Pages.NotificationList(dashboardData));
             
           
 
@@ -221,7 +221,7 @@ namespace App2.Pages
         public async void GetMasterDetails()
         {
 
-            userdata = Newtonsoft.Json.JsonConvert.SerializeObject(b);
+            userdata = Newtonsoft.Json.JsonConvert.SerializeObject(dashboardRequest);
             if (BizBillingApp.JsonModel.NetworkCheck.IsInternet())
             {
                 try
@@ -232,26 +232,26 @@ namespace App2.Pages
 
                     if (result != "")
                     {
-                        BizBilling.Web.Models.getMasterDetails taxlist = Newtonsoft.Json.JsonConvert.DeserializeObject<BizBilling.Web.Models.getMasterDetails>(result);
+                        BizBilling.Web.Models.getMasterDetails masterDetails = Newtonsoft.Json.JsonConvert.DeserializeObject<BizBilling.Web.Models.getMasterDetails>(result);
 
-                        BizBillingApp.Utils.Variable.priorityMaster = taxlist.PriorityMaster;
-                        BizBillingApp.Utils.Variable.TaskSubjectList = taxlist.TaskSubjectMaster;
+                        BizBillingApp.Utils.Variable.priorityMaster = masterDetails.PriorityMaster;
+                        BizBillingApp.Utils.Variable.TaskSubjectList = masterDetails.TaskSubjectMaster;
 
                         BizBillingApp.Utils.Variable.priorityNameList.Clear();
                         BizBillingApp.Utils.Variable.priorityIDList.Clear();
-                        for (int i=0;i< taxlist.PriorityMaster.Count;i++)
+                        for (int i=0;i< masterDetails.PriorityMaster.Count;i++)
                         {
-                            BizBillingApp.Utils.Variable.priorityNameList.Add(taxlist.PriorityMaster[i].Priorityname);
-                            BizBillingApp.Utils.Variable.priorityIDList.Add(taxlist.PriorityMaster[i].Priorityid);
+                            BizBillingApp.Utils.Variable.priorityNameList.Add(masterDetails.PriorityMaster[i].Priorityname);
+                            BizBillingApp.Utils.Variable.priorityIDList.Add(masterDetails.PriorityMaster[i].Priorityid);
                         }
 
 
                         BizBillingApp.Utils.Variable.tsNameList.Clear();
                         BizBillingApp.Utils.Variable.tsIDList.Clear();
-                        for (int i = 0; i < taxlist.TaskSubjectMaster.Count; i++)
+                        for (int i = 0; i < masterDetails.TaskSubjectMaster.Count; i++)
                         {
-                            BizBillingApp.Utils.Variable.tsNameList.Add(taxlist.TaskSubjectMaster[i].Tasksubjectname);
-                            BizBillingApp.Utils.Variable.tsIDList.Add(taxlist.TaskSubjectMaster[i].Tsid);
+                            BizBillingApp.Utils.Variable.tsNameList.Add(masterDetails.TaskSubjectMaster[i].Tasksubjectname);
+                            BizBillingApp.Utils.Variable.tsIDList.Add(masterDetails.TaskSubjectMaster[i].Tsid);
                         }
                     }
                 }
@@ -272,7 +272,7 @@ namespace App2.Pages
         public async void GetDashboard()
         {
 
-            userdata = Newtonsoft.Json.JsonConvert.SerializeObject(b);
+            userdata = Newtonsoft.Json.JsonConvert.SerializeObject(dashboardRequest);
 
             popupView.IsVisible = true;
 
@@ -286,30 +286,28 @@ namespace App2.Pages
 
                     if (result != "")
                     {
-                        ObjTaxList = new BizBilling.Web.Models.getDashboard();
-                        ObjTaxList = Newtonsoft.Json.JsonConvert.DeserializeObject<BizBilling.Web.Models.getDashboard>(result);
+                        dashboardData = new BizBilling.Web.Models.getDashboard();
+                        dashboardData = Newtonsoft.Json.JsonConvert.DeserializeObject<BizBilling.Web.Models.getDashboard>(result);
 
-                        totaltaskt.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotal);
-                        totaltaskHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotalH);
-                        totaltaskNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotalN);
-                        totaltaskLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskTotalL);
+                        totaltaskt.Text = System.Convert.ToString(dashboardData.Dashboard.TaskTotal);
+                        totaltaskHigh.Text = System.Convert.ToString(dashboardData.Dashboard.TaskTotalH);
+                        totaltaskNormal.Text = System.Convert.ToString(dashboardData.Dashboard.TaskTotalN);
+                        totaltaskLow.Text = System.Convert.ToString(dashboardData.Dashboard.TaskTotalL);
 
-                        totalprocesst.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcess);
-                        processingtaskHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcessH);
-                        processingtaskNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcessN);
-                        processingtaskLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskProcessL);
+                        totalprocesst.Text = System.Convert.ToString(dashboardData.Dashboard.TaskProcess);
+                        processingtaskHigh.Text = System.Convert.ToString(dashboardData.Dashboard.TaskProcessH);
+                        processingtaskNormal.Text = System.Convert.ToString(dashboardData.Dashboard.TaskProcessN);
+                        processingtaskLow.Text = System.Convert.ToString(dashboardData.Dashboard.TaskProcessL);
 
-                        totalcomplatedt.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompleted);
-                        compltedtaskHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompletedH);
-                        compltedtaskNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompletedN);
-                        compltedtaskLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskCompletedL);
+                        totalcomplatedt.Text = System.Convert.ToString(dashboardData.Dashboard.TaskCompleted);
+                        compltedtaskHigh.Text = System.Convert.ToString(dashboardData.Dashboard.TaskCompletedH);
+                        compltedtaskNormal.Text = System.Convert.ToString(dashboardData.Dashboard.TaskCompletedN);
+                        compltedtaskLow.Text = System.Convert.ToString(dashboardData.Dashboard.TaskCompletedL);
 
-                        taskpanddingt.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPending);
-                        penddingHigh.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPendingH);
-                        penddingNormal.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPendingN);
-                        penddingLow.Text = System.Convert.ToString(ObjTaxList.Dashboard.TaskPendingL);
-
-                        int k = ObjTaxList.Notification.Count;
+                        taskpanddingt.Text = System.Convert.ToString(dashboardData.Dashboard.TaskPending);
+                        penddingHigh.Text = System.Convert.ToString(dashboardData.Dashboard.TaskPendingH);
+                        penddingNormal.Text = System.Convert.ToString(dashboardData.Dashboard.TaskPendingN);
+                        penddingLow.Text = System.Convert.ToString(dashboardData.Dashboard.TaskPendingL);
 
                     }
                 }

@@ -10,12 +10,12 @@ namespace BizBillingApp.Pages {
 		/// Shows the Notification collection of the given dashboard data; each item binds MsgTitle,
 		/// MsgText and Updatedt.
 		/// </summary>
-		public NotificationList (BizBilling.Web.Models.getDashboard ObjTaxList)
+		public NotificationList (BizBilling.Web.Models.getDashboard dashboardData)
 		{
 			// Must run before the ItemsSource assignment, since it creates
 			// notificationItemListView.
 			this.InitializeComponent ();
-			this.notificationItemListView.ItemsSource = ObjTaxList.Notification;
+			this.notificationItemListView.ItemsSource = dashboardData.Notification;
 		}
 	}
 }
