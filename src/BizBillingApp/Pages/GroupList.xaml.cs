@@ -27,10 +27,9 @@ namespace BizBillingApp.Pages
             Navigation.PushAsync(new AddNewGroup());
         }
 
-        public void estimateItemTaped(object sender, ItemTappedEventArgs e)
+        public void groupItemTaped(object sender, ItemTappedEventArgs e)
         {         
-            GroupView GV = new GroupView((e.Item as GroupTbl).GroupId);
-            Navigation.PushAsync(GV);
+            Navigation.PushAsync(new GroupView((e.Item as GroupTbl).GroupId));
         }
 
         public async void GetGroupList()
@@ -40,20 +39,19 @@ namespace BizBillingApp.Pages
             {
                 string uri = ServerPath.Link + "/api/GroupMaster_API_List";
 
-                GroupTbl mList = new GroupTbl();
-                mList.Companyid = System.Convert.ToInt32(Application.Current.Properties["CompId"]);
-                mList.Uid = System.Convert.ToInt32(Application.Current.Properties["Userid"]);
+                GroupTbl request = new GroupTbl();
+                request.Companyid = System.Convert.ToInt32(Application.Current.Properties["CompId"]);
+                request.Uid = System.Convert.ToInt32(Application.Current.Properties["Userid"]);
 
-                var CreateContact = JsonConvert.SerializeObject(mList);
+                var json = JsonConvert.SerializeObject(request);
                 try
                 {
                     HttpClient httpClient = new HttpClient();
-                    var httpResponse1 = await httpClient.PostAsync(uri, new StringContent(CreateContact, Encoding.UTF8, "application/json"));
-                    string strPostpc = await httpResponse1.Content.ReadAsStringAsync();
-                    getGroupTbl F = new getGroupTbl();
-                    F = JsonConvert.DeserializeObject<getGroupTbl>(strPostpc);
-                    this.groupListView.ItemsSource = F.GroupTbl;
-                    this.Title = "Groups(" + F.GroupTbl.Count.ToString() + ")";
+                    var httpResponse = await httpClient.PostAsync(uri, new StringContent(json, Encoding.UTF8, "application/json"));
+                    string result = await httpResponse.Content.ReadAsStringAsync();
+                    getGroupTbl groups = JsonConvert.DeserializeObject<getGroupTbl>(result);
+                    this.groupListView.ItemsSource = groups.GroupTbl;
+                    this.Title = "Groups(" + groups.GroupTbl.Count.ToString() + ")";
                 }
                 catch
                 {

@@ -18,13 +18,13 @@ namespace BizBillingApp.Pages
         /// Group id fixed at construction; every request on this page (view, member delete, group
         /// delete) is sent with this id.
         /// </summary>
-        long groud_id;
+        long group_id;
         BizBilling.Web.Models.getGroupViewTable ObjItemList;
 
         public GroupView(long groupId)
         {
             InitializeComponent();
-            groud_id = groupId;
+            group_id = groupId;
             GetGroupList();
             // Published through the shared Variable holder so another page, such as the add-member
             // page, can reach this list and replace its items.
@@ -32,7 +32,7 @@ namespace BizBillingApp.Pages
         }
         public void AddBtuClicked(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new AddMamberGroup(groud_id));
+            Navigation.PushAsync(new AddMamberGroup(group_id));
         }
         public void Button_Delete(object sender, EventArgs e)
         {
@@ -45,19 +45,18 @@ namespace BizBillingApp.Pages
             // nothing.
             if (ObjItemList == null)
                 return;
-            AddNewGroup groupView = new AddNewGroup(new BizBilling.Web.Models.GroupTbl { GroupName = ObjItemList.GroupTbl[0].GroupName, GroupId = ObjItemList.GroupTbl[0].GroupId, Companyid = ObjItemList.GroupTbl[0].Companyid, Uid = ObjItemList.GroupTbl[0].Uid, Createdt = ObjItemList.GroupTbl[0].Createdt });
-            Navigation.PushAsync(groupView);
+            Navigation.PushAsync(new AddNewGroup(new BizBilling.Web.Models.GroupTbl { GroupName = ObjItemList.GroupTbl[0].GroupName, GroupId = ObjItemList.GroupTbl[0].GroupId, Companyid = ObjItemList.GroupTbl[0].Companyid, Uid = ObjItemList.GroupTbl[0].Uid, Createdt = ObjItemList.GroupTbl[0].Createdt }));
         }
-        public async void estimateItemTaped(object sender, ItemTappedEventArgs e)
+        public async void memberItemTaped(object sender, ItemTappedEventArgs e)
         {
-            Groupmemberlist obj = e.Item as Groupmemberlist;
+            Groupmemberlist member = e.Item as Groupmemberlist;
             // Confirmation only; the member is removed only when the user picks "Ok".
             var answer = await DisplayAlert("Delete", "Are you sure to delete?", "Ok", "Cancel");
             if (answer)
             {
                 // Not awaited: the removal runs on while this handler returns, and that method
                 // handles its own overlay and network alert.
-                removeGroupMember(obj.Uid);
+                removeGroupMember(member.Uid);
             }
         }
         public async void GetGroupList()
@@ -67,14 +66,14 @@ namespace BizBillingApp.Pages
             {
                 var postData = new GroupTbl
                 {
-                    GroupId = groud_id,
+                    GroupId = group_id,
                     Uid = Convert.ToInt32(Application.Current.Properties["Userid"])
                 };
-                string postdata = JsonConvert.SerializeObject(postData);
+                string json = JsonConvert.SerializeObject(postData);
                 try
                 {
                     HttpClient client = new HttpClient();
-                    var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_view", new StringContent(postdata, Encoding.UTF8, "application/json"));
+                    var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_view", new StringContent(json, Encoding.UTF8, "application/json"));
                     string result = await response.Content.ReadAsStringAsync();
                     ObjItemList = new BizBilling.Web.Models.getGroupViewTable();
                     // The server reply replaces the whole model, so the list and the title always show
@@ -104,14 +103,14 @@ namespace BizBillingApp.Pages
             {
                 var postData = new GroupTbl
                 {
-                    GroupId = groud_id,
+                    GroupId = group_id,
                     Uid = Uid
                 };
-                string postdata = JsonConvert.SerializeObject(postData);
+                string json = JsonConvert.SerializeObject(postData);
                 try
                 {
                     HttpClient client = new HttpClient();
-                    var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_memberdelete", new StringContent(postdata, Encoding.UTF8, "application/json"));
+                    var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_memberdelete", new StringContent(json, Encoding.UTF8, "application/json"));
                     string result = await response.Content.ReadAsStringAsync();
                     ObjItemList = new BizBilling.Web.Models.getGroupViewTable();
                     // The member-delete endpoint answers with the full group view, so the remaining
@@ -136,29 +135,28 @@ namespace BizBillingApp.Pages
             {
                 var postData = new GroupTbl
                 {
-                    GroupId = groud_id,
+                    GroupId = group_id,
                     Uid = Convert.ToInt32(Application.Current.Properties["Userid"]),
                     Companyid = Convert.ToInt32(Application.Current.Properties["CompId"])
                 };
-                string postdata = JsonConvert.SerializeObject(postData);
+                string json = JsonConvert.SerializeObject(postData);
                 try
                 {
                     HttpClient client = new HttpClient();
-                    var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Delete", new StringContent(postdata, Encoding.UTF8, "application/json"));
+                    var response = await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Delete", new StringContent(json, Encoding.UTF8, "application/json"));
                     string result = await response.Content.ReadAsStringAsync();
-                    getGroupTbl obj = new getGroupTbl();
-                    obj = JsonConvert.DeserializeObject<getGroupTbl>(result);
+                    getGroupTbl groups = JsonConvert.DeserializeObject<getGroupTbl>(result);
                     // Only an exact "success" string counts as success; any other value shows the
                     // server's message.
-                    if (obj.response == "success")
+                    if (groups.response == "success")
                     {
                         // Refreshes the group list on the previous page before popping back to it.
-                        Variable.groupListView.ItemsSource = obj.GroupTbl;
+                        Variable.groupListView.ItemsSource = groups.GroupTbl;
                         await Navigation.PopAsync();
                     }
                     else
                     {
-                        await DisplayAlert("Alert", obj.message, "OK");
+                        await DisplayAlert("Alert", groups.message, "OK");
                     }
                 }
                 catch
