@@ -47,12 +47,12 @@ namespace BizBillingApp.Pages
         /// Seeds priority and status from the caller. priorityPicker and statusPicker are left
         /// alone, so their change handlers do not overwrite these values before the first fetch.
         /// </summary>
-        public TaskList(string stats, string prit)
+        public TaskList(string statusCode, string priorityCode)
         {
             InitializeComponent();
             startDatePicker.Date = endDatePicker.Date.AddDays(-7);
-            priority = prit;
-            status = stats;
+            priority = priorityCode;
+            status = statusCode;
             // This fetch starts before createdPicker is reset to index 0, but type is still its
             // default "All": the XAML SelectedIndex of 1 is dropped while the picker has no items.
             GetTaskList();
@@ -90,8 +90,7 @@ namespace BizBillingApp.Pages
         {
             // Opens the task whose Tid is on the tapped row. Clearing SelectedItem lets the same
             // row be tapped again.
-            TaskView cd = new TaskView((e.Item as TaskMasterList).Tid);
-            Navigation.PushAsync(cd);                           
+            Navigation.PushAsync(new TaskView((e.Item as TaskMasterList).Tid));
             if (e.Item == null)
                 return;
             
@@ -123,11 +122,10 @@ namespace BizBillingApp.Pages
                     var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_List",
                                               new StringContent(json, Encoding.UTF8, "application/json"));
 
-                    string name = await response.Content.ReadAsStringAsync();
-                    getTaskMasterList k = new getTaskMasterList();
-                    k = JsonConvert.DeserializeObject<getTaskMasterList>(name);
-                    this.taskItemListView.ItemsSource = k.TaskMasterList;
-                    Title = "Task List(" +k.TaskMasterList.Count.ToString() + ")";
+                    string result = await response.Content.ReadAsStringAsync();
+                    getTaskMasterList tasks = JsonConvert.DeserializeObject<getTaskMasterList>(result);
+                    this.taskItemListView.ItemsSource = tasks.TaskMasterList;
+                    Title = "Task List(" +tasks.TaskMasterList.Count.ToString() + ")";
                 }
                 catch
                 {
@@ -147,10 +145,9 @@ namespace BizBillingApp.Pages
         }
         void PriorityPicker_slectedIntexChanged(object sender, EventArgs e)
         {
-            int selectedIndex = priorityPicker.SelectedIndex;
             // The priority code is the picker row index, so Total=0, Very Important=1,
             // Important=2, Routine=3. Reordering the XAML list changes the codes sent.
-            priority = Convert.ToString(selectedIndex);
+            priority = Convert.ToString(priorityPicker.SelectedIndex);
          }
 
         void StatusPicker_slectedIntexChanged(object sender, EventArgs e)

@@ -117,15 +117,14 @@ namespace BizBillingApp.Pages
                     HttpClient client = new HttpClient();
                     var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replymember", new StringContent(json, Encoding.UTF8, "application/json"));
                     var content = await response.Content.ReadAsStringAsync();
-                    BizBilling.Web.Models.getReplyuserlist ObjItemList = new BizBilling.Web.Models.getReplyuserlist();
-                    ObjItemList = JsonConvert.DeserializeObject<BizBilling.Web.Models.getReplyuserlist>(content);
+                    BizBilling.Web.Models.getReplyuserlist replyUsers = JsonConvert.DeserializeObject<BizBilling.Web.Models.getReplyuserlist>(content);
 
                     var nameList = new List<string>();
                     mamberIdlist = new List<int>();
-                    for (int i = 0; i < ObjItemList.replyuserlist.Count; i++)
+                    for (int i = 0; i < replyUsers.replyuserlist.Count; i++)
                     {
-                        nameList.Add(ObjItemList.replyuserlist[i].Name);
-                        mamberIdlist.Add(ObjItemList.replyuserlist[i].uid);
+                        nameList.Add(replyUsers.replyuserlist[i].Name);
+                        mamberIdlist.Add(replyUsers.replyuserlist[i].uid);
                     }
                     personpickeractivevalue.ItemsSource = nameList;
                 }
@@ -158,29 +157,27 @@ namespace BizBillingApp.Pages
                     return;
                 }
                 
-                Taskworkflowremark objd = new Taskworkflowremark()
+                Taskworkflowremark reply = new Taskworkflowremark()
                 {
                     Twrid = 0,
                     Tid = TID,
                     Suid = Convert.ToInt32(Variable.Userid)
                 };
-                int i = personpickeractivevalue.SelectedIndex;
-                objd.Ruid = mamberIdlist[i];
-                objd.Remark = replytext.Text;
-                objd.Istext = 1;
-                objd.Isattachment = 0;
-                objd.Isread = 0;
-                objd.Filename = "";
-                objd.Attachment = "";
+                reply.Ruid = mamberIdlist[personpickeractivevalue.SelectedIndex];
+                reply.Remark = replytext.Text;
+                reply.Istext = 1;
+                reply.Isattachment = 0;
+                reply.Isread = 0;
+                reply.Filename = "";
+                reply.Attachment = "";
 
-                var json = JsonConvert.SerializeObject(objd);
+                var json = JsonConvert.SerializeObject(reply);
                 try
                 {
                     HttpClient client = new HttpClient();
                     var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
                     var content = await response.Content.ReadAsStringAsync();
-                    BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
-                    res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
+                    BizBilling.Web.Models.getTaskremarklist res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
 
                     if (res.response == "success")
                     {                  
@@ -207,30 +204,28 @@ namespace BizBillingApp.Pages
         {
             if (NetworkCheck.IsInternet())
             {
-                Taskworkflowremark objd = new Taskworkflowremark()
+                Taskworkflowremark reply = new Taskworkflowremark()
                 {
                     Twrid = 0,
                     Tid = TID,
                     Suid = Convert.ToInt32(Variable.Userid)
                 };
                 
-                int i = personpickeractivevalue.SelectedIndex;
-                objd.Ruid = mamberIdlist[i];
-                objd.Remark = "";
-                objd.Istext = 0;
-                objd.Isattachment = 1;
-                objd.Isread = 0;
-                objd.Filename = fname;
-                objd.Attachment = bstring;
+                reply.Ruid = mamberIdlist[personpickeractivevalue.SelectedIndex];
+                reply.Remark = "";
+                reply.Istext = 0;
+                reply.Isattachment = 1;
+                reply.Isread = 0;
+                reply.Filename = fname;
+                reply.Attachment = bstring;
 
-                var json = JsonConvert.SerializeObject(objd);
+                var json = JsonConvert.SerializeObject(reply);
                 try
                 {
                     HttpClient client = new HttpClient();
                     var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_create", new StringContent(json, Encoding.UTF8, "application/json"));
                     var content = await response.Content.ReadAsStringAsync();
-                    BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
-                    res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
+                    BizBilling.Web.Models.getTaskremarklist res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
 
                     if (res.response == "success")
                     {
@@ -254,7 +249,7 @@ namespace BizBillingApp.Pages
         }
 
         //get reply list
-        public async void GetReplyList(int Tid,int mobile)
+        public async void GetReplyList(int Tid,int showAll)
         {
             this.popupViewSave.IsVisible = true;
             if (NetworkCheck.IsInternet())
@@ -263,7 +258,7 @@ namespace BizBillingApp.Pages
                 {
                     Uid = Convert.ToInt32(Variable.Userid),
                     Companyid = Tid,
-                    Mobile = mobile,
+                    Mobile = showAll,
                 };
                 var json = JsonConvert.SerializeObject(obj);
                 try
@@ -271,8 +266,7 @@ namespace BizBillingApp.Pages
                     HttpClient client = new HttpClient();
                     var response = await client.PostAsync(ServerPath.Link + "/api/Task_API_Replyremark_view", new StringContent(json, Encoding.UTF8, "application/json"));
                     var content = await response.Content.ReadAsStringAsync();
-                    BizBilling.Web.Models.getTaskremarklist res = new BizBilling.Web.Models.getTaskremarklist();
-                    res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
+                    BizBilling.Web.Models.getTaskremarklist res = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskremarklist>(content);
 
                     if (res.response == "success")
                     {
@@ -322,8 +316,7 @@ namespace BizBillingApp.Pages
         //Task Edit
         void EditBtn(object sender, EventArgs e)
         {
-            AddNewTask nn = new AddNewTask(ObjItemList);
-            Navigation.PushAsync(nn);
+            Navigation.PushAsync(new AddNewTask(ObjItemList));
         }
 
         //Task forwarded
@@ -358,7 +351,7 @@ namespace BizBillingApp.Pages
                     var result = await CrossFilePicker.Current.PickFile();
                     if (result != null)
                     {
-                        var filename = result.FileName.ToString();
+                        var filename = result.FileName;
                         string bstring = System.Convert.ToBase64String(File.ReadAllBytes(result.FilePath));
                         sendAttachment(filename, bstring);
                     }
@@ -384,8 +377,8 @@ namespace BizBillingApp.Pages
                 if (file == null)
                     return;
 
-                string[] ll = file.Path.Split('/');
-                string filename = ll[ll.Length - 1].ToString();
+                string[] names = file.Path.Split('/');
+                string filename = names[names.Length - 1];
                 string bstring = System.Convert.ToBase64String(File.ReadAllBytes(file.Path));                
                 sendAttachment(filename, bstring);
             }
@@ -403,10 +396,10 @@ namespace BizBillingApp.Pages
 
         public async void ChatAttachmentItemTaped(object sender, ItemTappedEventArgs e)
         {
-            BizBilling.Web.Models.Taskremarklist p = e.Item as BizBilling.Web.Models.Taskremarklist;
-            if (p.Isattachment == true)
+            BizBilling.Web.Models.Taskremarklist remark = e.Item as BizBilling.Web.Models.Taskremarklist;
+            if (remark.Isattachment == true)
             {
-                await Browser.OpenAsync(p.Attachment, BrowserLaunchMode.SystemPreferred);
+                await Browser.OpenAsync(remark.Attachment, BrowserLaunchMode.SystemPreferred);
             }
             if (e.Item == null)
                 return;
