@@ -37,10 +37,10 @@ namespace BizBillingApp.Pages
 
         private async void Button_Clicked(object sender, EventArgs e)
         {
-            Resultvalidation result1 = Utils.Validation.UserNamevalidation(CategoryName.Text, true);
-            if (!result1.flag)
+            Resultvalidation result = Utils.Validation.UserNamevalidation(CategoryName.Text, true);
+            if (!result.flag)
             {
-                await DisplayAlert("Alert", result1.message, "OK");
+                await DisplayAlert("Alert", result.message, "OK");
                 CategoryName.Focus();
                 return;
             }
@@ -66,12 +66,11 @@ namespace BizBillingApp.Pages
                 {
                     response = await (await client.PostAsync(ServerPath.Link + "/api/GroupMaster_API_Update", new StringContent(details, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                 }
-                getGroupTbl getCatg_Obj1 = new getGroupTbl();
-                getCatg_Obj1 = JsonConvert.DeserializeObject<getGroupTbl>(response);
-                var msg = getCatg_Obj1.response;
+                getGroupTbl groups = JsonConvert.DeserializeObject<getGroupTbl>(response);
+                var msg = groups.response;
                 if (msg == "success")
                 {
-                    Utils.Variable.groupListView.ItemsSource = getCatg_Obj1.GroupTbl;
+                    Utils.Variable.groupListView.ItemsSource = groups.GroupTbl;
                     await Navigation.PopAsync();
                 }
                 else

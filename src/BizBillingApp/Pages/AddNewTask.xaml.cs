@@ -96,12 +96,11 @@ namespace BizBillingApp.Pages
             }
             
             BizBilling.Web.Models.Taskmaster objTaskmaster = new BizBilling.Web.Models.Taskmaster();
-            objTaskmaster.Title = Convert.ToString(entertasktitle.Text);
+            objTaskmaster.Title = entertasktitle.Text;
             if (isupdate == true)
             {
                 objTaskmaster.Tid = TID;
-                int status = statuspickeractivevalue.SelectedIndex;
-                objTaskmaster.Iscompleted = statusId[status];
+                objTaskmaster.Iscompleted = statusId[statuspickeractivevalue.SelectedIndex];
             }
             else
             {
@@ -109,37 +108,33 @@ namespace BizBillingApp.Pages
                 objTaskmaster.Iscompleted = 0;
             }
             objTaskmaster.Createdate = DateTime.Now;
-            int index = subjectpickeractivevalue.SelectedIndex;
-            objTaskmaster.Tsid = Variable.tsIDList[index];
+            objTaskmaster.Tsid = Variable.tsIDList[subjectpickeractivevalue.SelectedIndex];
             objTaskmaster.Uid = Convert.ToInt32(Variable.Userid);
             objTaskmaster.Durationindays = Convert.ToInt16(daypickeractivevalue.SelectedItem);
-            int index1 = prioritypickeractivevalue.SelectedIndex;
-            objTaskmaster.Priorityid = Variable.priorityIDList[index1];
+            objTaskmaster.Priorityid = Variable.priorityIDList[prioritypickeractivevalue.SelectedIndex];
             objTaskmaster.Description = description.Text;
             objTaskmaster.Companyid = Variable.CompId;
             objTaskmaster.Title = entertasktitle.Text;
 
             var content = JsonConvert.SerializeObject(objTaskmaster);
             var client = new HttpClient();
-            string result1 = "";
+            string responseJson = "";
             try
             {
                 if (isupdate == true)
                 {
-                    result1 = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Edit", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();    // edit
+                    responseJson = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Edit", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();    // edit
                 }
                 else
                 {
-                    result1 = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Create", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();  // create
+                    responseJson = await (await client.PostAsync(ServerPath.Link + "/api/Task_API_Create", new StringContent(content, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();  // create
                 }
            
 
             
 
-                BizBilling.Web.Models.getTaskMaster test = new BizBilling.Web.Models.getTaskMaster();
-
-                test = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskMaster>(result1);
-                string response = test.response;
+                BizBilling.Web.Models.getTaskMaster savedTask = JsonConvert.DeserializeObject<BizBilling.Web.Models.getTaskMaster>(responseJson);
+                string response = savedTask.response;
             
                 if (response == "success")
                 {
@@ -151,10 +146,7 @@ namespace BizBillingApp.Pages
                     }
                     else
                     {
-                        UploadImageNewTask uit = new UploadImageNewTask(test.Taskmaster.Tid, test.Taskmaster.Title, test.Taskmaster.Tid);
-
-    
-                        await Navigation.PushAsync(uit);
+                        await Navigation.PushAsync(new UploadImageNewTask(savedTask.Taskmaster.Tid, savedTask.Taskmaster.Title, savedTask.Taskmaster.Tid));
                     }
 
                 }

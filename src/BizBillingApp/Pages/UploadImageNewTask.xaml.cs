@@ -22,7 +22,7 @@ namespace BizBillingApp.Pages
         public void SwitchView(String file)
         {
             string[] names = file.Split('\\');
-            filename = names[names.Length - 1].ToString();
+            filename = names[names.Length - 1];
             selectedfilename.Text = filename;
             signatureImage.Source = ImageSource.FromFile(file);
             byte[] bytes = System.IO.File.ReadAllBytes(file);
@@ -34,13 +34,13 @@ namespace BizBillingApp.Pages
         ImageModel model;
         Int32 user_id;
         Int32 TID;
-        public UploadImageNewTask(Int32 userId, string title1, Int32 tid)
+        public UploadImageNewTask(Int32 userId, string title, Int32 tid)
         {
             InitializeComponent();
             model = new ImageModel();
             Title = "File Attachment";
             user_id = userId;
-            tasktitle.Text = title1;
+            tasktitle.Text = title;
             TID = tid;
         }
 
@@ -79,14 +79,13 @@ namespace BizBillingApp.Pages
                 var result = await response.Content.ReadAsStringAsync();
 
 
-                getTaskAttachment ObjItemList = new getTaskAttachment();
-                ObjItemList = JsonConvert.DeserializeObject<getTaskAttachment>(result);
-                string responsereceived = ObjItemList.response;
+                getTaskAttachment attachments = JsonConvert.DeserializeObject<getTaskAttachment>(result);
+                string responsereceived = attachments.response;
                 if (responsereceived == "success")
                 {
-                    await DisplayAlert("Alert", ObjItemList.message, "Ok");
+                    await DisplayAlert("Alert", attachments.message, "Ok");
 
-                    urlImageListView.ItemsSource = ObjItemList.Taskattachment;
+                    urlImageListView.ItemsSource = attachments.Taskattachment;
                     signatureImage.Source = null;
                     signatureBaseString = "";
                     selectedfilename.Text = "-- File Name --";
@@ -125,12 +124,11 @@ namespace BizBillingApp.Pages
                         var result = await response.Content.ReadAsStringAsync();
 
 
-                        getTaskAttachment ObjItemList = new getTaskAttachment();
-                        ObjItemList = JsonConvert.DeserializeObject<getTaskAttachment>(result);
-                        string responsereceived = ObjItemList.response;
+                        getTaskAttachment attachments = JsonConvert.DeserializeObject<getTaskAttachment>(result);
+                        string responsereceived = attachments.response;
                         if (responsereceived == "success")
                         {
-                            urlImageListView.ItemsSource = ObjItemList.Taskattachment;
+                            urlImageListView.ItemsSource = attachments.Taskattachment;
                         }
                         else
                         {
@@ -142,7 +140,7 @@ namespace BizBillingApp.Pages
                         await DisplayAlert("Alert", "Server error. Please try again.", "Ok");
                     }
                 }
-            }); ;
+            });
 
         }
 
@@ -164,7 +162,7 @@ namespace BizBillingApp.Pages
                 Plugin.FilePicker.Abstractions.FileData fileData = await Plugin.FilePicker.CrossFilePicker.Current.PickFile(fileTypes);
                 if (fileData != null)
                 {
-                    filename = fileData.FileName.ToString();
+                    filename = fileData.FileName;
                     selectedfilename.Text = filename;
                     byte[] bytes = System.IO.File.ReadAllBytes(fileData.FilePath);
                     signatureBaseString = Convert.ToBase64String(bytes);
@@ -219,7 +217,7 @@ namespace BizBillingApp.Pages
             if (file == null)
                 return;
             string[] names = file.Path.Split('/');
-            filename = names[names.Length - 1].ToString();
+            filename = names[names.Length - 1];
             selectedfilename.Text = filename;
             signatureImage.Source = ImageSource.FromFile(file.Path);
             byte[] bytes = System.IO.File.ReadAllBytes(file.Path);
