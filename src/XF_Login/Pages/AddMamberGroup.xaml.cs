@@ -19,8 +19,8 @@ namespace XF_Login.Pages
         getAssigntolist ObjItemList;
         getAssigntolist ObjItemListCompany;
         Boolean isDesignation = true;
-		int af;
-		int bf;
+		int checkedCount;
+		int answeredCount;
 		public long GroupId;
 
 		public AddMamberGroup (long groupId)
@@ -58,27 +58,25 @@ namespace XF_Login.Pages
         }
         private void chkgrid(object sender, EventArgs e)
         {
-            var check = sender as Syncfusion.XForms.Buttons.SfCheckBox;
         }
 
         async void getAssignTo()
         {
-            var model2 = new Loginuser()
+            var request = new Loginuser()
             {
                 Uid = Convert.ToInt32(BizBillingApp.Utils.Variable.LRid),
                 Companyid = BizBillingApp.Utils.Variable.CompId,
 
             };
-            var stringPayload = JsonConvert.SerializeObject(model2);
+            var stringPayload = JsonConvert.SerializeObject(request);
             try
             {
                 var httpClient = new HttpClient();
                 var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/Task_API_Assignto_master", new StringContent(stringPayload, System.Text.Encoding.UTF8, "application/json"));
 
                 var response = await httpResponse.Content.ReadAsStringAsync();
-                var ObjItemList = new getDesgnationList();
-                ObjItemList = JsonConvert.DeserializeObject<getDesgnationList>(response);
-                var status = ObjItemList.response;
+                var masterLists = JsonConvert.DeserializeObject<getDesgnationList>(response);
+                var status = masterLists.response;
                 if (status == "success")
                 {
                     desgIdList = new List<int>();
@@ -86,16 +84,16 @@ namespace XF_Login.Pages
                     companyIdList = new List<int>();
                     companyNameList = new List<string>();
 
-                    for (int i = 0; i < ObjItemList.Compnanylist.Count; i++)
+                    for (int i = 0; i < masterLists.Compnanylist.Count; i++)
                     {
-                        companyIdList.Add(ObjItemList.Compnanylist[i].Companyid);
-                        companyNameList.Add(ObjItemList.Compnanylist[i].Companyname);
+                        companyIdList.Add(masterLists.Compnanylist[i].Companyid);
+                        companyNameList.Add(masterLists.Compnanylist[i].Companyname);
                     }
 
-                    for (int i = 0; i < ObjItemList.DesignationList.Count; i++)
+                    for (int i = 0; i < masterLists.DesignationList.Count; i++)
                     {
-                        desgIdList.Add(ObjItemList.DesignationList[i].Designationid);
-                        desgNameList.Add(ObjItemList.DesignationList[i].Designationname);
+                        desgIdList.Add(masterLists.DesignationList[i].Designationid);
+                        desgNameList.Add(masterLists.DesignationList[i].Designationname);
                     }
                     companypickeractive.ItemsSource = companyNameList;
                     designationpickeractive.ItemsSource = desgNameList;
@@ -116,17 +114,16 @@ namespace XF_Login.Pages
         async void getDesignation()
         {
 
-            var model1 = new Loginuser()
+            var request = new Loginuser()
             {
                 Uid = Convert.ToInt32(BizBillingApp.Utils.Variable.LRid),
             };
 
-            var index = designationpickeractive.SelectedIndex;
-            model1.Companyid = desgIdList[index];
+            request.Companyid = desgIdList[designationpickeractive.SelectedIndex];
 
-            model1.Name = "designation";
+            request.Name = "designation";
 
-            var stringPayload = JsonConvert.SerializeObject(model1);
+            var stringPayload = JsonConvert.SerializeObject(request);
             try
             {
                 var httpClient = new HttpClient();
@@ -156,17 +153,16 @@ namespace XF_Login.Pages
         async void getCompany()
         {
 
-            var model2 = new Loginuser()
+            var request = new Loginuser()
             {
                 Uid = Convert.ToInt32(BizBillingApp.Utils.Variable.LRid),
             };
 
-            var index = companypickeractive.SelectedIndex;
-            model2.Companyid = companyIdList[index];
+            request.Companyid = companyIdList[companypickeractive.SelectedIndex];
 
-            model2.Name = "Company";
+            request.Name = "Company";
 
-            var stringPayload = JsonConvert.SerializeObject(model2);
+            var stringPayload = JsonConvert.SerializeObject(request);
             try
             {
                 var httpClient = new HttpClient();
@@ -200,7 +196,7 @@ namespace XF_Login.Pages
 
         async void Button_submit(object sender, EventArgs e)
         {
-			af = 0; bf = 0;
+			checkedCount = 0; answeredCount = 0;
 			var members = new List<GroupTbl>();
 			if (!isDesignation)
 			{
@@ -218,7 +214,7 @@ namespace XF_Login.Pages
 							GroupId = GroupId,
 							Uid = ObjItemListCompany.Assigntolist[i].Uid
 						};
-						af++;
+						checkedCount++;
 						members.Add(model);
 					}
 				}
@@ -239,12 +235,12 @@ namespace XF_Login.Pages
 							GroupId = GroupId,
 							Uid = ObjItemList.Assigntolist[i].Uid
 						};
-						af++;
+						checkedCount++;
 						members.Add(model);
 					}
 				}
 			}
-			if (af == 0)
+			if (checkedCount == 0)
 			{
 				await DisplayAlert("Alert", "Please select atleast one person!", "Ok");
 				return;
@@ -265,25 +261,24 @@ namespace XF_Login.Pages
 			Navigation.PopAsync();
         }
 
-		async System.Threading.Tasks.Task submitAssigment(GroupTbl a)
+		async System.Threading.Tasks.Task submitAssigment(GroupTbl member)
 		{
-			var stringPayload = JsonConvert.SerializeObject(a);
+			var stringPayload = JsonConvert.SerializeObject(member);
 			var httpClient = new HttpClient();
 			var httpResponse = await httpClient.PostAsync(BizBillingApp.Utils.ServerPath.Link + "/api/GroupMaster_API_Assignto_create", new StringContent(stringPayload, Encoding.UTF8, "application/json"));
 
 			var response = await httpResponse.Content.ReadAsStringAsync();
 
-			var ObjItemList4 = new getGroupViewTable();
-			ObjItemList4 = JsonConvert.DeserializeObject<getGroupViewTable>(response);
-			var status = ObjItemList4.response;
+			var groupReply = JsonConvert.DeserializeObject<getGroupViewTable>(response);
+			var status = groupReply.response;
 
-			bf++;
-			if (af == bf)
+			answeredCount++;
+			if (checkedCount == answeredCount)
 			{
-				if (await DisplayAlert("Alert", ObjItemList4.message, "Ok", "Add More"))
+				if (await DisplayAlert("Alert", groupReply.message, "Ok", "Add More"))
 				{
 					if (status == "success")
-						BizBillingApp.Utils.Variable.groupmemberListView.ItemsSource = ObjItemList4.Groupmemberlist;
+						BizBillingApp.Utils.Variable.groupmemberListView.ItemsSource = groupReply.Groupmemberlist;
 					await Navigation.PopAsync();
 				}
 			}

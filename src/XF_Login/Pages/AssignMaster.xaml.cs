@@ -3,7 +3,6 @@ using BizBilling.Web.Models;
 using BizBillingApp.Model;
 using BizBillingApp.Utils;
 using Newtonsoft.Json;
-using Syncfusion.XForms.Buttons;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -29,9 +28,9 @@ namespace XF_Login.Pages
         getAssigntolist ObjItemList;
         getAssigntolist ObjItemListCompany;
         getAssigntolist ObjItemListGroup;
-        getTaskflowmaster ObjItemList1;
-        int af = 0;
-        int bf = 0;
+        getTaskflowmaster assignReply;
+        int checkedCount = 0;
+        int answeredCount = 0;
         public int TID;
         public AssignMaster(int tid, bool ishome)
         {
@@ -91,8 +90,6 @@ namespace XF_Login.Pages
 
         void chkgrid(object sender, EventArgs e)
         {
-            var data = (SfCheckBox)sender;
-
         }
 
         async void getAssignTo()
@@ -114,9 +111,8 @@ namespace XF_Login.Pages
 
                 string responseJson = await response.Content.ReadAsStringAsync();
 
-                var systemcallback = new getDesgnationList();
-                systemcallback = JsonConvert.DeserializeObject<getDesgnationList>(responseJson);
-                string success = systemcallback.response;
+                var masterLists = JsonConvert.DeserializeObject<getDesgnationList>(responseJson);
+                string success = masterLists.response;
                 if (success == "success")
                 {
 
@@ -128,22 +124,22 @@ namespace XF_Login.Pages
                     groupIdList = new List<int>();
                     groupNameList = new List<string>();
 
-                    for (int i = 0; i < systemcallback.Compnanylist.Count; i++)
+                    for (int i = 0; i < masterLists.Compnanylist.Count; i++)
                     {
-                        companyIdList.Add(systemcallback.Compnanylist[i].Companyid);
-                        companyNameList.Add(systemcallback.Compnanylist[i].Companyname);
+                        companyIdList.Add(masterLists.Compnanylist[i].Companyid);
+                        companyNameList.Add(masterLists.Compnanylist[i].Companyname);
                     }
-                    for (int i = 0; i < systemcallback.DesignationList.Count; i++)
+                    for (int i = 0; i < masterLists.DesignationList.Count; i++)
                     {
 
-                        desgIdList.Add(systemcallback.DesignationList[i].Designationid);
-                        desgNameList.Add(systemcallback.DesignationList[i].Designationname);
+                        desgIdList.Add(masterLists.DesignationList[i].Designationid);
+                        desgNameList.Add(masterLists.DesignationList[i].Designationname);
                     }
-                    for (int i = 0; i < systemcallback.Grouplist.Count; i++)
+                    for (int i = 0; i < masterLists.Grouplist.Count; i++)
                     {
 
-                        groupIdList.Add(systemcallback.Grouplist[i].GroupId);
-                        groupNameList.Add(systemcallback.Grouplist[i].GroupName);
+                        groupIdList.Add(masterLists.Grouplist[i].GroupId);
+                        groupNameList.Add(masterLists.Grouplist[i].GroupName);
                     }
                     companypickeractive.ItemsSource = companyNameList;
                     designationpickeractive.ItemsSource = desgNameList;
@@ -167,9 +163,7 @@ namespace XF_Login.Pages
             var helper = new Loginuser();
 
             helper.Uid = Convert.ToInt32(Variable.LRid);
-            int va = designationpickeractive.SelectedIndex;
-
-            helper.Companyid = desgIdList[va];
+            helper.Companyid = desgIdList[designationpickeractive.SelectedIndex];
             helper.Name = "designation";
             try
             {
@@ -203,9 +197,7 @@ namespace XF_Login.Pages
             var helper = new Loginuser();
 
             helper.Uid = Convert.ToInt32(Variable.LRid);
-            int va = companypickeractive.SelectedIndex;
-
-            helper.Companyid = companyIdList[va];
+            helper.Companyid = companyIdList[companypickeractive.SelectedIndex];
             helper.Name = "Company";
             try
             {
@@ -239,9 +231,7 @@ namespace XF_Login.Pages
             var helper = new Loginuser();
 
             helper.Uid = Convert.ToInt32(Variable.LRid);
-            int va = grouppickeractive.SelectedIndex;
-
-            helper.Companyid = groupIdList[va];
+            helper.Companyid = groupIdList[grouppickeractive.SelectedIndex];
             helper.Name = "Group";
             try
             {
@@ -282,8 +272,8 @@ namespace XF_Login.Pages
         }
         async void Button_submit(object sender, EventArgs e)
         {
-            af = 0;
-            bf = 0;
+            checkedCount = 0;
+            answeredCount = 0;
             if(selectedFlag == 1)
             {
                 if (ObjItemListCompany == null || ObjItemListCompany.Assigntolist.Count == 0)
@@ -301,7 +291,7 @@ namespace XF_Login.Pages
                         helper.Cuid = Convert.ToInt32(Variable.Userid);
                         helper.Fuid = ObjItemListCompany.Assigntolist[i].Uid;
                         helper.Remark = remark.Text;
-                        af++;
+                        checkedCount++;
                         submitAssigment(helper);
                     }
                 }
@@ -322,7 +312,7 @@ namespace XF_Login.Pages
                         helper.Cuid = Convert.ToInt32(Variable.Userid);
                         helper.Fuid = ObjItemList.Assigntolist[i].Uid;
                         helper.Remark = remark.Text;
-                        af++;
+                        checkedCount++;
                         submitAssigment(helper);
                     }
                 }
@@ -343,12 +333,12 @@ namespace XF_Login.Pages
                         helper.Cuid = Convert.ToInt32(Variable.Userid);
                         helper.Fuid = ObjItemListGroup.Assigntolist[i].Uid;
                         helper.Remark = remark.Text;
-                        af++;
+                        checkedCount++;
                         submitAssigment(helper);
                     }
                 }
             }
-            if (af == 0)
+            if (checkedCount == 0)
             {
                 await DisplayAlert("Alert", "Please select atleast one person!", "Ok");
             }
@@ -357,27 +347,26 @@ namespace XF_Login.Pages
         {
             Navigation.PopAsync();
         }
-        async void submitAssigment(Taskforword a)
+        async void submitAssigment(Taskforword assignment)
         {
             try
             {
                 var client = new HttpClient();
                 var uri = new Uri(ServerPath.Link + "/api/Task_API_Assignto_create");
 
-                var jsonObj = JsonConvert.SerializeObject(a);
+                var jsonObj = JsonConvert.SerializeObject(assignment);
 
                 var response = await client.PostAsync(uri, new StringContent(jsonObj, Encoding.UTF8, "application/json"));
 
                 string responseJson = await response.Content.ReadAsStringAsync();
 
-                ObjItemList1 = new getTaskflowmaster();
-                ObjItemList1 = JsonConvert.DeserializeObject<getTaskflowmaster>(responseJson);
-                var y = ObjItemList1.response;
+                assignReply = new getTaskflowmaster();
+                assignReply = JsonConvert.DeserializeObject<getTaskflowmaster>(responseJson);
 
-                bf++;
-                if (af ==bf)
+                answeredCount++;
+                if (checkedCount ==answeredCount)
                 {
-                     var action = await DisplayAlert("Alert", ObjItemList1.message, "Ok", "Assign More");
+                     var action = await DisplayAlert("Alert", assignReply.message, "Ok", "Assign More");
                     if (action)
                     {
                         if (isHome)

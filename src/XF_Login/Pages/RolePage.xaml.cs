@@ -51,9 +51,8 @@ namespace XF_Login.Pages
                                                     new StringContent(json, Encoding.UTF8, "application/json"));
 
 
-                    var jsonres1 = await response.Content.ReadAsStringAsync();
-                    getUserloginrole Loginrolelist = new getUserloginrole();
-                    Loginrolelist = Newtonsoft.Json.JsonConvert.DeserializeObject<getUserloginrole>(jsonres1);
+                    var jsonres = await response.Content.ReadAsStringAsync();
+                    getUserloginrole Loginrolelist = Newtonsoft.Json.JsonConvert.DeserializeObject<getUserloginrole>(jsonres);
 
 
                     roleIdList = new List<int>();
@@ -97,12 +96,11 @@ namespace XF_Login.Pages
 
             // SelectedItem and SelectedIndex both come from the same picker, so role_name and
             // role_id always refer to the same position in the two parallel lists.
-            role_name = Convert.ToString((rolepickeractivevalue.SelectedItem));
-            int role_select_index = rolepickeractivevalue.SelectedIndex;
+            role_name = Convert.ToString(rolepickeractivevalue.SelectedItem);
             // roleIdList and roleNameList are filled in the same loop, so an index into the
             // picker's names is also a valid index into the ids. If SelectedIndex were ever -1,
             // this line would throw.
-            role_id = roleIdList[role_select_index];
+            role_id = roleIdList[rolepickeractivevalue.SelectedIndex];
         }
         async void OnLogin(object sender, EventArgs e)
         {
