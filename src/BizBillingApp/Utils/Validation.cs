@@ -48,8 +48,7 @@ namespace BizBillingApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required == true)
             {
-               Resultvalidation checkreqd = new Resultvalidation();
-                checkreqd = Validation.requiredvalidation(inputstring);
+                Resultvalidation checkreqd = Validation.requiredvalidation(inputstring);
                 if (checkreqd.flag == false)
                 {
                     return checkreqd;
@@ -77,8 +76,7 @@ namespace BizBillingApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required == true)
             {
-                Resultvalidation checkreqd = new Resultvalidation();
-                checkreqd = Validation.requiredvalidation(inputstring);
+                Resultvalidation checkreqd = Validation.requiredvalidation(inputstring);
                 if (checkreqd.flag == false)
                 {
                     return checkreqd;
@@ -104,8 +102,7 @@ namespace BizBillingApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required == true)
             {
-                Resultvalidation checkreqd = new Resultvalidation();
-                checkreqd = Validation.requiredvalidation(inputstring);
+                Resultvalidation checkreqd = Validation.requiredvalidation(inputstring);
                 if (checkreqd.flag == false)
                 {
                     return checkreqd;
@@ -130,8 +127,7 @@ namespace BizBillingApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required == true)
             {
-                Resultvalidation checkreqd = new Resultvalidation();
-                checkreqd = Validation.requiredvalidation(inputstring);
+                Resultvalidation checkreqd = Validation.requiredvalidation(inputstring);
                 if (checkreqd.flag == false)
                 {
                     return checkreqd;
@@ -157,8 +153,7 @@ namespace BizBillingApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required == true)
             {
-                Resultvalidation checkreqd = new Resultvalidation();
-                checkreqd = Validation.requiredvalidation(inputstring);
+                Resultvalidation checkreqd = Validation.requiredvalidation(inputstring);
                 if (checkreqd.flag == false)
                 {
                     return checkreqd;
@@ -185,8 +180,7 @@ namespace BizBillingApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required == true)
             {
-                Resultvalidation checkreqd = new Resultvalidation();
-                checkreqd = Validation.requiredvalidation(inputstring);
+                Resultvalidation checkreqd = Validation.requiredvalidation(inputstring);
                 if (checkreqd.flag == false)
                 {
                     return checkreqd;
@@ -216,8 +210,7 @@ namespace BizBillingApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required == true)
             {
-                Resultvalidation checkreqd = new Resultvalidation();
-                checkreqd = Validation.requiredvalidation(inputstring);
+                Resultvalidation checkreqd = Validation.requiredvalidation(inputstring);
                 if (checkreqd.flag == false)
                 {
                     return checkreqd;
