@@ -96,7 +96,6 @@ namespace BizBillingApp.Pages
             }
             
             BizBilling.Web.Models.Taskmaster objTaskmaster = new BizBilling.Web.Models.Taskmaster();
-            objTaskmaster.Title = entertasktitle.Text;
             if (isupdate == true)
             {
                 objTaskmaster.Tid = TID;
